@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Assets.Scripts.Game.Mechanics.Items;
+using TMPro;
+using Assets.Scripts.Core.Configs;
+
+namespace Assets.Scripts.Game.UI.Views.Store.Money
+{
+    public class MoneyStore : MonoBehaviour
+    {
+        public GameObject MoneyShipment;
+        public Transform Parent;
+        public List<MoneyShipment> _moneyShipments = new List<MoneyShipment>();
+        /// <summary>
+        /// Hiding deactivates this whole GameObject, so its Unity callbacks stop until it is shown
+        /// again.
+        /// </summary>
+        public void SetActive(bool state)
+        {
+            gameObject.SetActive(state);
+        }
+        public void Initialize(List<MoneyData> datas)
+        {
+
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using RaceForNuts;
+using DevToDev;
+
+public class Boosters : MonoBehaviour
+{
+}

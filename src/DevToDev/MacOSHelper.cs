@@ -1,0 +1,57 @@
+namespace DevToDev
+{
+    /// <summary>
+    /// Every getter returns null and the void methods do nothing, so callers must handle null
+    /// results.
+    /// </summary>
+    public class MacOSHelper
+    {
+        public static string dtd_g()
+        {
+            return null;
+        }
+
+        public static string dtd_o()
+        {
+            return null;
+        }
+
+        public static string dtd_p()
+        {
+            return null;
+        }
+
+        public static string dtd_a()
+        {
+            return null;
+        }
+
+        public static string dtd_e()
+        {
+            return null;
+        }
+
+        public static string dtd_f()
+        {
+            return null;
+        }
+
+        public static string dtd_d()
+        {
+            return null;
+        }
+
+        public static void dtd_z()
+        {
+        }
+
+        public static string dtd_i(string value)
+        {
+            return null;
+        }
+
+        public static void dtd_j(string value)
+        {
+        }
+    }
+}

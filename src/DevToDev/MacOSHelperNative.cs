@@ -1,0 +1,9 @@
+namespace DevToDev
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class MacOSHelperNative
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace FarseerPhysics.Dynamics
+{
+    /// <summary>
+    /// Fixture action.
+    /// </summary>
+    public delegate void FixtureDelegate(Fixture fixture);
+}
