@@ -83,7 +83,7 @@ public class MovePath : RaceForNuts.Objects.Path
         progress = after;
         // PingPong reflects overshoot and reverses direction. For example, 1.003 becomes 0.997
         // moving backward.
-        if (Loop == LoopType.PingPong)
+        if (Loop == RaceForNuts.Objects.LoopType.PingPong)
         {
             if (progress >= 1f)
             {
@@ -96,7 +96,7 @@ public class MovePath : RaceForNuts.Objects.Path
 
             progress = Mathf.PingPong(progress, 1);
         }
-        else if (Loop == LoopType.Circular)
+        else if (Loop == RaceForNuts.Objects.LoopType.Circular)
         {
             // Circular wraps around. For example, 1.003 becomes 0.003.
             progress = Mathf.Repeat(progress, 1);

@@ -1,0 +1,21 @@
+// The scenes and assets the game loads by name, built in code from the game's own classes as a scene file would wire them.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Example
+{
+    public static class Scenes
+    {
+        public const string First = "Empty";
+
+        public static void Register()
+        {
+            Engine.RegisterScene(First, () => { });
+        }
+
+        public static void Start()
+        {
+            SceneManager.LoadScene(First);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public static class Approx
+    {
+        public static void Equal(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
+        {
+            Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + " but got " + actual);
+        }
+    }
+
+    /// <summary>Each test starts on a fresh engine stand-in with its own data folder; Frames runs the frame loop.</summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string DataPath;
+
+        protected EngineTest()
+        {
+            Engine.Reset();
+            DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataPath);
+            Application.SetPersistentDataPath(DataPath);
+        }
+
+        protected static void Frames(int count, float seconds = 1f / 60f)
+        {
+            for (int i = 0; i < count; i++)
+                Engine.Step(seconds);
+        }
+
+        protected static void Seconds(float seconds)
+        {
+            Frames(Mathf.CeilToInt(seconds * 60f - 0.001f));
+        }
+
+        public virtual void Dispose()
+        {
+            Assert.Empty(Engine.Exceptions);
+            Engine.Reset();
+            try
+            {
+                Directory.Delete(DataPath, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
