@@ -6,11 +6,13 @@ namespace Example
 {
     public static class Scenes
     {
-        public const string First = "Empty";
+        public const string First = HomeScene.StartMenu;
 
         public static void Register()
         {
-            Engine.RegisterScene(First, () => { });
+            HomeScene.Register();
+            Maps.Register();
+            LevelScene.Register();
         }
 
         public static void Start()

@@ -59,6 +59,7 @@ public abstract class BasePlayerScript : MonoBehaviour {
             Climb = Climb,
             GumPointPosition = GumPointPosition,
             OnRing = OnRing,
+            ClimbPoint = ClimbPoint,
             DistanceToFloor = DistanceToFloor,
             DistanceToWallBackward = DistanceToWallBackward,
             DistanceToWallForward = DistanceToWallForward,

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using RaceForNuts;
 using RaceForNuts.Objects;
+using Assets.RaceForNuts;
 using UnityEngine;
 
 /// <summary>

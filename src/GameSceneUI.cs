@@ -66,8 +66,4 @@ public class GameSceneUI : MonoBehaviour {
         public bool left;
         public bool state;
     }
-
-    public struct SetManualUIStateRequest {
-        public bool state;
-    }
 }

@@ -57,7 +57,7 @@ public class LoadingScript : MonoBehaviour {
         DontDestroyOnLoad(gameObject);
     }
 
-    public void Show (Coroutine awaitCallback, Action callback) {
+    public void Show (Coroutine awaitCallback, Action callback = null) {
         progressBar.transform.parent.gameObject.SetActive(false);
         gameObject.SetActive(true);
         StartCoroutine(PlayForward(awaitCallback, callback));
@@ -97,7 +97,7 @@ public class LoadingScript : MonoBehaviour {
         callback.SafeInvoke();
     }
 
-    public void Hide (Action callback) {
+    public void Hide (Action callback = null) {
         YieldUtils.Run(PlayBackward(callback));
     }
 

@@ -65,6 +65,8 @@ public class MapScript : MonoBehaviour
         var currentScene = sceneController.currentMap;
         var childs = currentScene.Value.GetRootGameObjects();
         var snapshotDisabler = new GameObject("Disabled");
+        // Objects detached from it stay in its scene, so it is made in the map's scene.
+        SceneManager.MoveGameObjectToScene(snapshotDisabler, currentScene.Value);
         // Parenting everything under an inactive object means the instantiated copy is inactive as
         // well, so its objects don't start running.
         snapshotDisabler.SetActive(false);

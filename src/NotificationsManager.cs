@@ -5,7 +5,6 @@ using Assets.Scripts.Base.Services.UI.ViewModel;
 using RaceForNuts;
 using DevToDev;
 using UnityEngine;
-using Config = Assets.Scripts.Base.Config;
 
 /// <summary>
 /// Manages local notifiaction to the device according to settings

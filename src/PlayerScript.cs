@@ -1,14 +1,8 @@
 using Assets.RaceForNuts.Objects;
-using Assets.Scripts.Boosts;
 using Assets.Scripts.NewSystem;
-using Assets.Scripts.StatVars;
-using Assets.Scripts.Extras;
-using Assets.Scripts.UI.GameSceneUI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ActionExt;
-using Assets.Scripts.UI;
 using System.Linq;
 using DevToDev;
 using UnityEngine;
@@ -372,7 +366,7 @@ public class PlayerScript : BasePlayerScript
         var valOver = Mathf.Abs(value);
         var updateOver = Mathf.Abs(updatedValue);
 
-        if (updateOver < max)
+        if (updateOver <= max)
             return updatedValue;
         else if (updateOver > max && valOver > max && updateOver < valOver)
             return updatedValue;
@@ -594,7 +588,7 @@ public class PlayerScript : BasePlayerScript
         {
             if (SoundService.Instance)
             {
-                SoundService.Instance.PlaySound(SimpleAudio.GetClip(body.velocity.y < -33 ? ClipType.Fall : ClipType.Walk), 0, 1f, AudioLayer.Player);
+                SoundService.Instance.PlaySound(SimpleAudio.GetClip(body.velocity.y < -33 ? ClipType.Land_High : ClipType.Land), 0, 1f, AudioLayer.Player);
             }
         }
 

@@ -11,7 +11,6 @@ using Assets.Scripts.GameV2.UI.Loading;
 using Debuging;
 using DevToDev;
 using RaceForNuts;
-using RaceForNuts.IAP;
 using RaceForNuts.Objects;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -297,6 +296,13 @@ public partial class SceneController : MonoBehaviour
     
     void FixedUpdate()
     {
+        // The ghost replays the best recorded run, one record per physics step, as it was recorded;
+        // it shows up once there is a run to replay.
+        if (ghostPath != null && frameCounter < ghostPath.Count)
+        {
+            ghost.current = ghostPath[frameCounter++];
+            ghost.gameObject.SetActiveChecked(true);
+        }
     }
 
     void ShowPauseMenu()
@@ -318,11 +324,11 @@ public partial class SceneController : MonoBehaviour
     void HidePauseMenu()
     {
         UI.Pause.gameObject.SetActive(false);
+        SetTimeScale(0.9f);
         // The pause menu can close before the first touch; play must not resume until that touch.
         if (!levelStarted) return;
         _timer.Resume();
         SetEnemyesState(EnemyState.Action);
-        SetTimeScale(0.9f);
         player.Pause = false;
 
     }
@@ -390,8 +396,12 @@ public partial class SceneController : MonoBehaviour
             YieldUtils.Run(UnloadScene());
             var combined = SceneManager.GetSceneByName("MapSnapshot");
             var map = SceneManager.CreateScene(currentMap.Value.name + "_Loaded");
-            var go = combined.GetRootGameObjects()[0];
+            // The newest snapshot is the last root: it holds the map as it was at this checkpoint.
+            var snapshots = combined.GetRootGameObjects();
+            var go = snapshots[snapshots.Length - 1];
             var currentScene = SceneManager.GetActiveScene();
+            // Objects detached from the copy stay in its scene, so it is moved to the new map scene.
+            SceneManager.MoveGameObjectToScene(go, map);
             // The new map scene is active only around DetachChildren. The previous active scene is
             // restored right after.
             SceneManager.SetActiveScene(map);
@@ -678,7 +688,7 @@ public partial class SceneController : MonoBehaviour
         // one-shot handler below.
         player.Pause = true;
         levelStarted = false;
-        player.UserInteractionOnce += p => { levelStarted = true; UI.HideSwipeHint(); UI.HideBoosters(); _timer.Resume(); player.Pause = false; SetEnemyesState(EnemyState.Action); startAnimator.SetBool("Active", false); LevelStarted?.Invoke();};
+        player.UserInteractionOnce += p => { levelStarted = true; UI.HideSwipeHint(); UI.HideBoosters(); _timer.Resume(); player.Pause = false; SetEnemyesState(EnemyState.Action); startAnimator.SetBool("Active", false); Assets.Scripts.Game.UI.Views.Store.Boosters.BoostersManager.Instance.ApplySelectedBoosters(); LevelStarted?.Invoke();};
         startAnimator.transform.position = position;
         startAnimator.SetBool("Active", true);
 
@@ -719,8 +729,11 @@ public partial class SceneController : MonoBehaviour
     IEnumerator LoadMapRoutine(MapInfo mapInfo)
     {
 
-        // The base time is set before loading, so reloads keep the time given by the caller.
+        // The base time is set before loading, so reloads keep the time given by the caller. The
+        // timer is refilled to it and stays frozen until the first touch.
         _timer.SetBaseTime(mapInfo.time);
+        _timer.Restart();
+        _timer.Stop();
         cameraScript.Fade = 1;
         if (currentMap != null)
         {

@@ -23,6 +23,8 @@ namespace Game.Tests
         protected EngineTest()
         {
             Engine.Reset();
+            // The game relays the frame through a static event: the handlers left by an earlier test's objects go too.
+            typeof(UnityEvents).GetField("OnUpdate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Application.SetPersistentDataPath(DataPath);

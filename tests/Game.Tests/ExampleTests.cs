@@ -21,7 +21,9 @@ namespace Game.Tests
             {
                 System.Console.SetOut(console);
             }
-            Assert.Equal("[" + Example.Scenes.First + "]", output.ToString().Trim());
+            Assert.Equal("[" + Example.Scenes.First + "]\n  Start Menu (0, 0) canvas scale 1\n    Title (0, 0) Race for Nuts\n" +
+                "    Start (0, 0) image: none | button\n    Social Connect (0, 0) image: none | button\n" +
+                "[DontDestroyOnLoad]\n  UnityEvents (0, 0)\n  OpenIABEventManager (0, 0)", output.ToString().Trim());
         }
     }
 }

@@ -74,7 +74,7 @@ namespace UnityEngine
             return result;
         }
 
-        /// <summary>One frame of the given length: fixed steps with physics, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame of the given length: fixed steps with physics, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys.</summary>
         public static void Step(float seconds)
         {
             Time.frameDelta = seconds;
@@ -105,6 +105,8 @@ namespace UnityEngine
             ResumeCoroutines(Phase.Frame);
             RunInvokes();
             Broadcast("LateUpdate");
+            Broadcast("OnGUI");
+            GUILayout.EndFrame();
             ResumeCoroutines(Phase.EndOfFrame);
             RunDestroys();
             Input.EndFrame();
@@ -124,9 +126,18 @@ namespace UnityEngine
                 Messages.Call(mb, "OnApplicationQuit", null);
         }
 
-        /// <summary>Forgets every object, scene, asset and clock (for a fresh start in tests).</summary>
+        /// <summary>Ends the running game as the engine does on quit (OnDisable, OnDestroy), then forgets every object, scene, asset and clock.</summary>
         public static void Reset()
         {
+            foreach (var go in _objects.ToArray())
+                if (!go.destroyed && !go.isAsset && go.transform.parent == null)
+                    DestroyNow(go);
+            foreach (var go in _objects)
+            {
+                foreach (var component in go.components)
+                    component.destroyed = true;
+                go.destroyed = true;
+            }
             _objects.Clear();
             _live.Clear();
             _startQueue.Clear();
@@ -149,6 +160,7 @@ namespace UnityEngine
             Random.ResetState();
             Gizmos.ResetState();
             TextEditor.ResetState();
+            GUILayout.EndFrame();
             EventSystems.PointerInput.ResetState();
             Facebook.Unity.FB.ResetState();
             OnePF.OpenIAB.ResetState();
@@ -417,6 +429,7 @@ namespace UnityEngine
                 exception = exception.InnerException;
             Exceptions.Add(exception);
             Console.Error.WriteLine(exception);
+            Application.CallLogCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
         }
 
         // ---- coroutines and delayed calls ----

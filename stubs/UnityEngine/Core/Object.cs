@@ -45,10 +45,9 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            var obj = other as Object;
-            if (obj == null && other != null)
-                return false;
-            return this == obj;
+            if (ReferenceEquals(this, other))
+                return true;
+            return other == null && destroyed;
         }
 
         public override int GetHashCode()

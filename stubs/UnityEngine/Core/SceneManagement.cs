@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Metadata;
+using System.Reflection.PortableExecutable;
 
 namespace UnityEngine.SceneManagement
 {
@@ -280,34 +282,43 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        /// <summary>The loaded assemblies built against the engine, and those they reference (the engine loads all of them).</summary>
+        /// <summary>The script assemblies: those built against the engine, loaded or in the program's folder (as the engine
+        /// loads every script assembly of the player).</summary>
         private static List<Assembly> ScriptAssemblies()
         {
             var engineName = typeof(SceneManager).Assembly.GetName().Name;
-            var result = new List<Assembly>();
-            var seen = new HashSet<string>();
-            var queue = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
-            while (queue.Count > 0)
+            var result = AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == engineName))
+                .ToList();
+            foreach (var path in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
             {
-                var assembly = queue.Dequeue();
-                if (!seen.Add(assembly.FullName))
+                if (!ReferencesAssembly(path, engineName))
                     continue;
-                var references = assembly.GetReferencedAssemblies();
-                if (references.All(r => r.Name != engineName))
-                    continue;
-                result.Add(assembly);
-                foreach (var reference in references.Where(r => !seen.Contains(r.FullName)))
-                {
-                    try
-                    {
-                        queue.Enqueue(Assembly.Load(reference));
-                    }
-                    catch (FileNotFoundException)
-                    {
-                    }
-                }
+                var name = AssemblyName.GetAssemblyName(path);
+                if (result.All(a => a.GetName().Name != name.Name))
+                    result.Add(Assembly.Load(name));
             }
             return result;
+        }
+
+        /// <summary>Whether the file is an assembly that references the named one (read without loading it).</summary>
+        private static bool ReferencesAssembly(string path, string referenceName)
+        {
+            try
+            {
+                using (var stream = File.OpenRead(path))
+                using (var pe = new PEReader(stream))
+                {
+                    if (!pe.HasMetadata)
+                        return false;
+                    var reader = pe.GetMetadataReader();
+                    return reader.AssemblyReferences.Any(h => reader.GetString(reader.GetAssemblyReference(h).Name) == referenceName);
+                }
+            }
+            catch (BadImageFormatException)
+            {
+                return false;
+            }
         }
 
         private static SceneData AddScene(string sceneName)

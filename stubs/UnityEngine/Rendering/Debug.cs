@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Debug (engine not rebuilt): log messages go to standard error; the debug lines are editor
-// drawing and draw nothing.
+// Stand-in for UnityEngine.Debug (engine not rebuilt): log messages go to standard error and to
+// Application.logMessageReceived; the debug lines are editor drawing and draw nothing.
 using System;
 using System.Globalization;
 
@@ -9,32 +9,32 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Write("Log", message);
+            Write(LogType.Log, message);
         }
 
         public static void LogFormat(string format, params object[] args)
         {
-            Write("Log", string.Format(CultureInfo.InvariantCulture, format, args));
+            Write(LogType.Log, string.Format(CultureInfo.InvariantCulture, format, args));
         }
 
         public static void LogWarning(object message)
         {
-            Write("Warning", message);
+            Write(LogType.Warning, message);
         }
 
         public static void LogError(object message)
         {
-            Write("Error", message);
+            Write(LogType.Error, message);
         }
 
         public static void LogErrorFormat(string format, params object[] args)
         {
-            Write("Error", string.Format(CultureInfo.InvariantCulture, format, args));
+            Write(LogType.Error, string.Format(CultureInfo.InvariantCulture, format, args));
         }
 
         public static void LogException(Exception exception)
         {
-            Write("Exception", exception);
+            Write(LogType.Exception, exception);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end)
@@ -57,9 +57,18 @@ namespace UnityEngine
         {
         }
 
-        private static void Write(string kind, object message)
+        private static void Write(LogType type, object message)
         {
-            Console.Error.WriteLine("[" + kind + "] " + (message == null ? "Null" : message.ToString()));
+            Console.Error.WriteLine("[" + type + "] " + (message == null ? "Null" : message.ToString()));
+            var exception = message as Exception;
+            if (exception != null)
+            {
+                Application.CallLogCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", type);
+            }
+            else
+            {
+                Application.CallLogCallback(message == null ? "Null" : message.ToString(), "", type);
+            }
         }
     }
 }

@@ -1,9 +1,14 @@
-// Stand-in for UnityEngine.GUILayout and GUILayoutOption (engine not rebuilt): the immediate-mode GUI is only drawn in
-// OnGUI, which never runs here; nothing is laid out and no button is ever clicked.
+// Stand-in for UnityEngine.GUILayout and GUILayoutOption (engine not rebuilt): the immediate-mode GUI is drawn in
+// OnGUI, which the frame loop sends after LateUpdate; nothing is laid out, and a button is clicked only when the host
+// clicks its text (Click) for that frame.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class GUILayout
     {
+        private static readonly List<string> clicks = new List<string>();
+
         public static void BeginArea(Rect screenRect)
         {
         }
@@ -12,10 +17,10 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>False: nothing clicks an immediate-mode button.</summary>
+        /// <summary>True once for a button whose text the host clicked this frame.</summary>
         public static bool Button(string text, params GUILayoutOption[] options)
         {
-            return false;
+            return clicks.Remove(text);
         }
 
         /// <summary>The text unchanged: nothing types into an immediate-mode text area.</summary>
@@ -32,6 +37,20 @@ namespace UnityEngine
         public static GUILayoutOption MinHeight(float minHeight)
         {
             return new GUILayoutOption(GUILayoutOption.Kind.MinHeight, minHeight);
+        }
+
+        // Host API.
+
+        /// <summary>A tap on the immediate-mode button with this text, seen by the OnGUI of the next frame.</summary>
+        public static void Click(string text)
+        {
+            clicks.Add(text);
+        }
+
+        /// <summary>A click that no button took during the frame's OnGUI is lost.</summary>
+        internal static void EndFrame()
+        {
+            clicks.Clear();
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application, RuntimePlatform and SystemLanguage (engine not rebuilt): a playing, non-editor
-// player whose platform and data folder the host chooses (SetPlatform, SetPersistentDataPath).
+// player whose platform, data folder and device language the host chooses (SetPlatform, SetPersistentDataPath,
+// SetSystemLanguage).
 using System.IO;
 
 namespace UnityEngine
@@ -8,7 +9,10 @@ namespace UnityEngine
     {
         private const RuntimePlatform DefaultPlatform = RuntimePlatform.Android;
 
+        private const SystemLanguage DefaultLanguage = SystemLanguage.English;
+
         private static RuntimePlatform currentPlatform = DefaultPlatform;
+        private static SystemLanguage deviceLanguage = DefaultLanguage;
         private static string dataPath;
         private static int frameRate = -1;
 
@@ -41,6 +45,17 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The language the device is set to.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get { return deviceLanguage; }
+        }
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Raised for every message logged through Debug and every exception the engine catches in a script.</summary>
+        public static event LogCallback logMessageReceived;
+
         public static int targetFrameRate
         {
             get { return frameRate; }
@@ -54,6 +69,11 @@ namespace UnityEngine
             currentPlatform = value;
         }
 
+        public static void SetSystemLanguage(SystemLanguage value)
+        {
+            deviceLanguage = value;
+        }
+
         /// <summary>Chooses the data folder (created if missing); null goes back to the default under the temp folder.
         /// PlayerPrefs and the download cache follow it.</summary>
         public static void SetPersistentDataPath(string path)
@@ -64,14 +84,34 @@ namespace UnityEngine
         internal static void ResetState()
         {
             currentPlatform = DefaultPlatform;
+            deviceLanguage = DefaultLanguage;
             dataPath = null;
             frameRate = -1;
+            logMessageReceived = null;
+        }
+
+        internal static void CallLogCallback(string condition, string stackTrace, LogType type)
+        {
+            var handler = logMessageReceived;
+            if (handler != null)
+            {
+                handler(condition, stackTrace, type);
+            }
         }
 
         private static string DefaultDataPath()
         {
             return Path.Combine(Path.GetTempPath(), "GameStandIn", "persistentDataPath");
         }
+    }
+
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
     }
 
     public enum RuntimePlatform

@@ -21,6 +21,17 @@ namespace Assets.Scripts.Base.Services.Event
             GetHandlers<TType>().AddListener(listener);
         }
 
+        /// <summary>
+        /// Hands the event to every listener of its type; with none, nothing happens.
+        /// </summary>
+        public void Send<TType>(TType data) where TType : struct
+        {
+            if (subsribes.ContainsKey(typeof(TType)))
+            {
+                GetHandlers<TType>().Invoke(data);
+            }
+        }
+
         public void Clear()
         {
             subsribes.Clear();

@@ -7,6 +7,7 @@ namespace Assets.Scripts.GameV2.Objects.Enemy
     {
         IDLE,
         Action,
-        Pause
+        Pause,
+        Dead
     }
 }

@@ -1,5 +1,3 @@
-using Assets.Scripts.Base.Services.Events;
-using Assets.Scripts.Game.Bonuses;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.UI.Views.Boosters
             if (BoostersStore.Instance.BuyBooster(_boosterDataForBuy))
             {
                 OnBought.SafeInvoke();
-                FindObjectOfType<BoostersUIView>().UpdateBoostersUIViews();
+                FindObjectOfType<BoostersUIView>()?.UpdateBoostersUIViews();
                 Dialogs.Close<BoostersStoreUIView>(this);
             }
             

@@ -1,23 +1,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Game.EntryPoints;
-using Assets.Scripts.Game.Events.Drag;
-using Assets.Scripts.Game.Time;
-using Assets.Scripts.Game.UI.Common;
-using Assets.Scripts.Game.UI.Common.DialogWindow;
 using Assets.Scripts.Game.UI.ViewModels.MainMenu;
-using Assets.Scripts.Game.UI.Views.AsyncDialog;
 using Assets.Scripts.Game.UI.Views.Boosters;
 using Assets.Scripts.Game.UI.Views.KnowledgeBase;
-using Assets.Scripts.Game.UI.Views.QueueDialog;
 using Assets.Scripts.Game.UI.Views.Settings;
 using Assets.Scripts.Game.UI.Views.Store;
 using Assets.Scripts.Game.UI.Views.Store.Boosters;
 using CutSceneUtils;
 using DG.Tweening;
 using RaceForNuts;
-using SPACE.Dialog;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -408,8 +400,7 @@ namespace Assets.Scripts.Game.UI.Views.MainMenu
 
             yield return YieldUtils.Await(listRoutines);
             ViewModel.SyncResources();
-            // Unlike the coin path, this calls Invoke directly, so a null onComplete would throw.
-            request.onComplete.Invoke();
+            request.onComplete.SafeInvoke();
         }
 
         private static string GetPath(GameObject obj)

@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.Game.UI.ViewModels.Settings;
 using Assets.Scripts.Game.UI.Views.Boosters;
 using RaceForNuts;
-using SPACE.Dialog;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

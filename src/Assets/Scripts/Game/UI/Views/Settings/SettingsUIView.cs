@@ -3,7 +3,6 @@ using Assets.Scripts.Game.UI.ViewModels.Settings;
 using Assets.Scripts.Game.UI.Views.KnowledgeBase;
 using Assets.Scripts.Game.UI.Views.Settings.More;
 using Assets.Scripts.NewSystem;
-using SPACE.Dialog;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -12,6 +12,11 @@ namespace Assets.Scripts.Game.UI.Views.StartMenu
         [SerializeField]
         private Button _socialConnectButton;
 
+        private void Awake()
+        {
+            Initialize(new StartmenuViewModel());
+        }
+
         protected override void OnInitialize()
         {
             _startButton.onClick.AddListener(() => { ViewModel.StartGame(); });

@@ -1,13 +1,9 @@
 using System.Linq;
 using Assets.Scripts.Base.Services.Bigstat;
-using Assets.Scripts.Base.Services.Dialogs;
 using Assets.Scripts.Base.Services.UI.View;
-using Assets.Scripts.Game.Configs;
-using Assets.Scripts.Game.Configs.Elements;
 using Assets.Scripts.Game.UI.Views.Store.Boosters;
 using Assets.Scripts.Game.UI.Views.Store.Money;
 using Assets.Scripts.Game.UI.ViewModels.Store;
-using Assets.Scripts.Utils;
 using DevToDev;
 using OnePF;
 using RaceForNuts;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Scripts.Game.Mechanics.Items;
 using TMPro;
-using Assets.Scripts.Core.Configs;
 
 namespace Assets.Scripts.Game.UI.Views.Store.Money
 {

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Game.UI.Views.Settings
+{
+    /// <summary>
+    /// The news tab of the settings window.
+    /// </summary>
+    public class News : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Sent once a map is loaded and the player stands at its start.
+/// </summary>
+public struct MapReady
+{
+}
