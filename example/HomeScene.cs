@@ -39,7 +39,6 @@ namespace Example
         {
             var ui = new GameObject("Start Menu");
             ui.AddComponent<Canvas>();
-            Label(ui.transform, "Title", "Race for Nuts");
             var view = ui.AddComponent<StartMenuUIView>();
             Wire.Set(view, "_startButton", Button(ui.transform, "Start"));
             Wire.Set(view, "_socialConnectButton", Button(ui.transform, "Social Connect"));
@@ -64,6 +63,7 @@ namespace Example
             FacebookReward(dialogs);
             Popup(dialogs);
             NotEnoughMana(dialogs);
+            LivesInbox(dialogs);
             foreach (Transform dialog in dialogs)
                 dialog.gameObject.SetActive(false);
             CutScenes(ui.transform);
@@ -151,6 +151,9 @@ namespace Example
             var settings = Button(footer, "Settings");
             settings.onClick.AddListener(view.OpenSettings);
             Wire.Set(view, "SettingsButton", settings);
+            // The lives inbox button hides itself until friends' requests wait.
+            var inbox = Image(footer, "Inbox").AddComponent<InboxButton>();
+            inbox.counterField = Label(inbox.transform, "Inbox Count", "");
             return view;
         }
 
@@ -345,6 +348,30 @@ namespace Example
             view.ContinueButton = Button(view.transform, "Continue");
             view.ButtonText = Label(view.ContinueButton.transform, "Continue Text", "Play");
             view.ContinueImage = view.ContinueButton.GetComponent<Image>();
+        }
+
+        /// <summary>The lives inbox: one row per friend's request, made from the accept or the answer prefab.</summary>
+        private static void LivesInbox(Transform dialogs)
+        {
+            var view = Child(dialogs, "Lives Inbox").AddComponent<LifeRequestsInbox>();
+            view.ItemsParent = Child(view.transform, "Lives List").transform;
+            view.AcceptPrefab = LivesItem("Accept Life");
+            view.SendPrefab = LivesItem("Send Life");
+            Button(view.transform, "Send All").onClick.AddListener(view.SendAll);
+            Button(view.transform, "Lives Inbox Close").onClick.AddListener(view.Close);
+        }
+
+        private static LifeRequestItem LivesItem(string action)
+        {
+            return Engine.Prefab(() =>
+            {
+                var item = Child(null, "Life Request").AddComponent<LifeRequestItem>();
+                item.photo = Image(item.transform, "Friend Photo").GetComponent<Image>();
+                item.nameField = Label(item.transform, "Friend Name", "");
+                item.messageField = Label(item.transform, "Friend Message", "");
+                Button(item.transform, action).onClick.AddListener(item.PerformAction);
+                return item.gameObject;
+            }).GetComponent<LifeRequestItem>();
         }
 
         /// <summary>The layer the cutscenes play on: a click on it skips to the next line.</summary>

@@ -17,6 +17,7 @@ namespace Example
         {
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Application.SetPersistentDataPath(Path.Combine(Directory.GetCurrentDirectory(), "save"));
+            LocalServer.Start();
             Scenes.Register();
             Scenes.Start();
             Frames(1);

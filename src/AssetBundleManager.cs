@@ -214,6 +214,7 @@ public static class AssetBundleManager
 				var www = downloads[url];
 				progress.Add(www);
 				yield return depsUrl;
+				yield return www;
 				if (!string.IsNullOrEmpty(www.error))
 				{
 					Debug.LogError("BundleLoadError:" + www.url + ":" + www.error);
@@ -235,6 +236,7 @@ public static class AssetBundleManager
 				downloads.Add(url, www);
 				progress.Add(www);
 				yield return depsUrl;
+				yield return www;
 				if (!string.IsNullOrEmpty(www.error))
 				{
 					Debug.LogError("BundleLoadError:" + www.url + ":" + www.error);

@@ -10,8 +10,6 @@ using UnityEngine.UI;
 using System.Linq;
 using TMPro;
 using DevToDev;
-using Assets.Scripts.Game.GlobalRequestModel;
-using Cutscenes;
 
 /// <summary>
 /// Inbox dialog listing friends' life requests: "SendLife" entries are accepted into the player's
@@ -124,7 +122,7 @@ public class LifeRequestsInbox : MonoBehaviour
     /// </summary>
     public void SendAll()
     {
-        items.ForEach(i => { i.PerformAction(); });
+        items.ToList().ForEach(i => { i.PerformAction(); });
         SendLifes();
         Close();
     }

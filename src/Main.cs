@@ -10,6 +10,7 @@ using UnityEngine;
 public static class Main
 {
     public static StoreService storeService;
+    public static LifeRequestsController LifeRequestController;
 
     /// <summary>
     /// Removes the handlers of the last start, so a restarted engine (tests) answers only once.
@@ -26,14 +27,21 @@ public static class Main
         var host = UnityEvents.instance;
         DataBase.instance = new DataBase();
         LocalizationDB.Initialize();
+        // Saved quests replay their repairs and the repair counts live only in memory, so the map's
+        // state comes first; both answer requests before the main menu and the map wake.
+        new MapObjectsStateController();
+        new QuestsController();
         Facebook.Unity.FB.Init();
         storeService = new StoreService();
+        LifeRequestController = new LifeRequestsController();
         new Debuging.DebugConsole();
+        NotificationsManager.Init();
 
         stopServices = GlobalRequest.SetHandler<TrySpendHealthRequest>(SpendHealth);
         stopServices += GlobalRequest.SetHandler<TryBuyGameTime>(BuyGameTime);
         stopServices += GlobalRequest.SetHandler<EarnCoins>(AddCoins);
         stopServices += GlobalEventBus.Subscribe<LevelFinishedEvent>(OnLevelFinished);
+        stopServices += () => { UnityEvents.ApplicationPause -= NotificationsManager.OnPause; UnityEvents.ApplicationQuit -= NotificationsManager.OnQuit; };
     }
 
     private static TrySpendHealthRequest SpendHealth(TrySpendHealthRequest request)

@@ -90,7 +90,7 @@ public class MapController : MonoBehaviour {
         if(lockedObjects.Contains(e.target)) return;
 
         var result = GlobalRequest.Request<CanRemoveGarbageRequest>();
-        if(result.result && MapObject.isGarbage(e.target.type)) {
+        if(result.result && MapObject.isGarbage(e.target.type) && !PersistentStorage.data.RemovedGargabe.ElementAtOrDefault(e.target.id)) {
             GlobalEventBus.Send<RemoveGarbageEvent>(new RemoveGarbageEvent() {
                 target = e.target
             });
@@ -103,12 +103,12 @@ public class MapController : MonoBehaviour {
             });
             e.target.Repair();
             e.target.SetHighlight(false);
-            lockedObjects.Remove(e.target);
             SimpleAudio.Play(ClipType.GarbageRemove);
             GlobalRequest.Request<AniamateCoinsEarn>(new AniamateCoinsEarn() {
                 amount = 20,
                 from = Camera.main.WorldToScreenPoint(e.target.transform.position),
-                bulkSize = 10
+                bulkSize = 10,
+                onComplete = () => lockedObjects.Remove(e.target)
             });
         }
     }

@@ -45,8 +45,8 @@ public class MapObjectsStateController
 
     /// <summary>
     /// Each pass flips one removed entry back to false so its garbage reappears. It stops once no
-    /// garbage is left, more than five entries are false, or the false count reaches the garbage
-    /// count.
+    /// garbage is left, more than five entries are false, the false count reaches the garbage
+    /// count, or no entry is removed.
     /// </summary>
     void UpdateGarbageAppearance()
     {
@@ -58,10 +58,10 @@ public class MapObjectsStateController
             var closedAreasCount = PersistentStorage.data.RemovedGargabe.Count(b => !b);
             if (closedAreasCount > 5)
                 return;
-            if (closedAreasCount >= garbage)
+            if (closedAreasCount >= garbage || closedAreasCount == PersistentStorage.data.RemovedGargabe.Count)
                 return;
-            // UnityEngine.Random.Range is [min,max)
-            var newIndex = UnityEngine.Random.Range(0, closedAreasCount);
+            // UnityEngine.Random.Range is [min,max): an index among the removed entries
+            var newIndex = UnityEngine.Random.Range(0, PersistentStorage.data.RemovedGargabe.Count - closedAreasCount);
             for (int i = 0; i < PersistentStorage.data.RemovedGargabe.Count; i++)
             {
                 if (PersistentStorage.data.RemovedGargabe[i])

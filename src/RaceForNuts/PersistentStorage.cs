@@ -40,6 +40,11 @@ namespace RaceForNuts
             public string FaceBookId;
 
             /// <summary>
+            /// Per friend: when lives were last asked from and sent to them (Unix seconds).
+            /// </summary>
+            public List<LifeRequestsController.LifeRequestData> LifeRequestsData = new List<LifeRequestsController.LifeRequestData>();
+
+            /// <summary>
             /// Booster counts by (int)BoosterType.
             /// </summary>
             public List<int> BoostersCount = new List<int>();

@@ -25,6 +25,11 @@ namespace Game.Tests
             Engine.Reset();
             // The game relays the frame through a static event: the handlers left by an earlier test's objects go too.
             typeof(UnityEvents).GetField("OnUpdate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // No test reaches the game's outside addresses (its server, the bundle address, BigStat): they go to a closed port on
+            // this machine, where the request fails as offline; a test that needs a server points them at a listener it starts.
+            Config.ServerApiUrl = "http://127.0.0.1:9/api/";
+            AssetBundleManager.Path = "http://127.0.0.1:9/Bundles";
+            typeof(Assets.Scripts.Base.Services.Bigstat.BigStat).GetField("_url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "http://127.0.0.1:9");
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Application.SetPersistentDataPath(DataPath);

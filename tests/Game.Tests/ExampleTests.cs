@@ -21,7 +21,9 @@ namespace Game.Tests
             {
                 System.Console.SetOut(console);
             }
-            Assert.Equal("[" + Example.Scenes.First + "]\n  Start Menu (0, 0) canvas scale 1\n    Title (0, 0) Race for Nuts\n" +
+            // The start first cancels any notification left from the last session.
+            Assert.Equal("LocalNotification: cancel #2 (none pending)\nLocalNotification: cancel #1 (none pending)\n" +
+                "LocalNotification: cancel #3 (none pending)\n[" + Example.Scenes.First + "]\n  Start Menu (0, 0) canvas scale 1\n" +
                 "    Start (0, 0) image: none | button\n    Social Connect (0, 0) image: none | button\n" +
                 "[DontDestroyOnLoad]\n  UnityEvents (0, 0)\n  OpenIABEventManager (0, 0)", output.ToString().Trim());
         }

@@ -413,7 +413,13 @@ namespace Game.Tests
                 {
                     Config.ServerApiUrl = "http://127.0.0.1:" + port + "/api/";
                     var received = listener.GetContextAsync();
-                    ErrorsLog.SendNow();
+                    // Through the debug console: its tap sequence opens it, "Send Log" sends.
+                    foreach (var p in new[] { (0, 1), (0, 1), (1, 0), (1, 0), (1, 1), (0, 1), (1, 0), (0, 0) })
+                        Tap(100 + p.Item1 * 1080, 100 + p.Item2 * 520);
+                    GUILayout.Click("Send Log");
+                    Frames(1);
+                    GUILayout.Click("Close");
+                    Frames(1);
                     Assert.True(received.Wait(5000));
                     var request = received.Result.Request;
                     Assert.Equal("/api/errors.php", request.Url.AbsolutePath);

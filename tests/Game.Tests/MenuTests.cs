@@ -148,8 +148,6 @@ namespace Game.Tests
         [Fact]
         public void AnOpenQuestIsCompletedForItsNutsTheMapTurnsToItTheCutsceneFollowsAndTheNextQuestOpens()
         {
-            Load(Scenes.First);
-            new QuestsController();
             Load(HomeScene.Name);
             int opened = 0;
             Action stop = GlobalEventBus.Subscribe<QuestListOpened>(e => opened++);
@@ -193,7 +191,9 @@ namespace Game.Tests
         {
             Load(Scenes.First);
             PersistentStorage.data.CompletedQuests.AddRange(Enumerable.Range(0, 14));
-            new QuestsController();
+            PersistentStorage.Save();
+            Engine.Reset();
+            Application.SetPersistentDataPath(DataPath);
             Load(HomeScene.Name);
             Click("Tasks");
             Assert.Null(Find("Quests"));

@@ -170,7 +170,7 @@ namespace UnityEngine
             }
             if (type.IsValueType && type.Assembly == typeof(Object).Assembly)
                 return value;
-            if (type.IsValueType || type.IsSerializable)
+            if (type.IsSerializable)
             {
                 var copy = Activator.CreateInstance(type, true);
                 CopyFields(value, copy, map, depth + 1);
