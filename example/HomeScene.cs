@@ -21,6 +21,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
+using static Example.Wire;
+
 namespace Example
 {
     public static class HomeScene
@@ -413,26 +415,11 @@ namespace Example
             return selector;
         }
 
-        private static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            if (parent != null)
-                go.transform.SetParent(parent, false);
-            return go;
-        }
-
         private static GameObject Image(Transform parent, string name)
         {
             var go = Child(parent, name);
             go.AddComponent<Image>().sprite = Resources.Load<Sprite>(name);
             return go;
-        }
-
-        private static TextMeshProUGUI Label(Transform parent, string name, string text)
-        {
-            var label = Child(parent, name).AddComponent<TextMeshProUGUI>();
-            label.text = text;
-            return label;
         }
 
         private static TextMeshProUGUI Localized(Transform parent, string name, string tag)
@@ -447,13 +434,6 @@ namespace Example
             var label = Child(parent, name).AddComponent<Text>();
             label.text = text;
             return label;
-        }
-
-        private static Button Button(Transform parent, string name)
-        {
-            var go = Child(parent, name);
-            go.AddComponent<Image>();
-            return go.AddComponent<Button>();
         }
     }
 }

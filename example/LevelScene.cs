@@ -12,6 +12,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+using static Example.Wire;
+
 namespace Example
 {
     public static class LevelScene
@@ -222,14 +224,6 @@ namespace Example
             });
         }
 
-        private static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            if (parent != null)
-                go.transform.SetParent(parent, false);
-            return go;
-        }
-
         private static GameObject Sprite(Transform parent, string name)
         {
             var go = Child(parent, name);
@@ -242,19 +236,6 @@ namespace Example
             return Child(parent, name).AddComponent<ParticleSystem>();
         }
 
-        private static TextMeshProUGUI Label(Transform parent, string name, string text)
-        {
-            var label = Child(parent, name).AddComponent<TextMeshProUGUI>();
-            label.text = text;
-            return label;
-        }
-
-        private static Button Button(Transform parent, string name)
-        {
-            var go = Child(parent, name);
-            go.AddComponent<Image>();
-            return go.AddComponent<Button>();
-        }
 
         private static AimItem Aim(Transform parent, string name)
         {

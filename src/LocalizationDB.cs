@@ -45,7 +45,8 @@ public static class LocalizationDB
     }
 
     /// <summary>
-    /// save keeps the choice for the next runs (the settings' language switch).
+    /// save keeps the choice for the next runs (the settings' language switch). The texts on
+    /// screen follow at once.
     /// </summary>
     public static void SetLanguage(SystemLanguage language, bool save)
     {
@@ -54,6 +55,10 @@ public static class LocalizationDB
         if (save)
         {
             PlayerPrefs.SetInt(LanguageKey, (int) language);
+        }
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<Localization.LocalizeText>())
+        {
+            text.Localize();
         }
     }
 
