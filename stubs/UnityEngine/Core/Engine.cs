@@ -546,11 +546,6 @@ namespace UnityEngine
             _invokes.Add(Tuple.Create(owner, methodName, Time.scaledClock + delay));
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner)
-        {
-            _invokes.RemoveAll(i => i.Item1 == owner);
-        }
-
         private static void RunInvokes()
         {
             foreach (var item in _invokes.Where(i => i.Item3 <= Time.scaledClock + 1e-6).ToArray())

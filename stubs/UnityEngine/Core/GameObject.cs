@@ -187,10 +187,5 @@ namespace UnityEngine
         {
             return Engine.LiveObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
     }
 }

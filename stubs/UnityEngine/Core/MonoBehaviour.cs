@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.MonoBehaviour (engine not rebuilt): coroutines and delayed calls run by Engine.Step.
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,17 +10,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutines(this, c => c.root == routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -42,11 +30,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.Invoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this);
         }
     }
 }

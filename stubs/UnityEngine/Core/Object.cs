@@ -11,17 +11,11 @@ namespace UnityEngine
         private readonly int _id = ++_nextId;
         private string _name;
         internal bool destroyed;
-        internal bool destroyQueued;
 
         public virtual string name
         {
             get { return _name; }
             set { _name = value; }
-        }
-
-        public int GetInstanceID()
-        {
-            return _id;
         }
 
         public static implicit operator bool(Object obj)
@@ -72,13 +66,6 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!obj)
-                return;
-            Engine.DestroyNow(obj);
-        }
-
         public static void DestroyObject(Object obj)
         {
             Destroy(obj, 0f);
@@ -95,11 +82,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return Engine.FindLive(type).FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

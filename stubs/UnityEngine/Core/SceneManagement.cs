@@ -184,11 +184,6 @@ namespace UnityEngine.SceneManagement
             _pending.Add(new KeyValuePair<Func<bool>, Action>(() => true, () => Load(sceneName, mode)));
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             Check(sceneName);

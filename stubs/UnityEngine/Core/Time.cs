@@ -32,11 +32,6 @@ namespace UnityEngine
             get { return (float)(inFixedStep ? fixedClock : scaledClock); }
         }
 
-        public static float fixedTime
-        {
-            get { return (float)fixedClock; }
-        }
-
         public static float unscaledTime { get; internal set; }
 
         public static float realtimeSinceStartup { get; internal set; }

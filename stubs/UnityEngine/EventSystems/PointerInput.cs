@@ -50,11 +50,6 @@ namespace UnityEngine.EventSystems
             return began;
         }
 
-        public static void Press(GameObject go)
-        {
-            Press(go, ScreenPosition(go));
-        }
-
         /// <summary>Puts the pointer down on the object (a press still held is released first).</summary>
         public static void Press(GameObject go, Vector2 position)
         {

@@ -20,19 +20,9 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            a = 1f;
-        }
-
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         // The engine's yellow is not pure (1, 1, 0).
         public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
@@ -44,29 +34,9 @@ namespace UnityEngine
             return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
         }
 
-        public static Color operator -(Color x, Color y)
-        {
-            return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-        }
-
-        public static Color operator *(Color x, Color y)
-        {
-            return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-        }
-
         public static Color operator *(Color x, float f)
         {
             return new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-        }
-
-        public static Color operator *(float f, Color x)
-        {
-            return new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-        }
-
-        public static Color operator /(Color x, float f)
-        {
-            return new Color(x.r / f, x.g / f, x.b / f, x.a / f);
         }
 
         // Approximate, like the engine: squared channel distance below 1e-10.

@@ -22,18 +22,6 @@ namespace UnityEngine
             m_Distance = d;
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
-
         // enter = distance along the ray to the plane. False (enter 0) for a parallel ray; false with a
         // negative enter when the plane lies behind the ray's origin.
         public bool Raycast(Ray ray, out float enter)

@@ -20,19 +20,6 @@ namespace UnityEngine
             return minInclusive - s_Source.Next(minInclusive - maxExclusive);
         }
 
-        // Float range: both ends inclusive.
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            float t = (float)(s_Source.Next(int.MaxValue) / (double)(int.MaxValue - 1));
-            return minInclusive + (maxInclusive - minInclusive) * t;
-        }
-
-        // Seeds the shared source, so a run can be repeated.
-        public static void InitState(int seed)
-        {
-            s_Source = new System.Random(seed);
-        }
-
         // Called from Engine.Reset: a fresh, unseeded source, as at engine start.
         internal static void ResetState()
         {

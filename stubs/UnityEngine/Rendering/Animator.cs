@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Animator (engine not rebuilt): the parameters, layer weights, speed and played state of an
-// animator, kept as data keyed by name hash; there is no controller asset and no state machine is evaluated.
+// Stand-in for UnityEngine.Animator (engine not rebuilt): the parameters, layer weights and speed of an animator,
+// kept as data keyed by name hash; there is no controller asset and no state machine is evaluated.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -19,7 +19,6 @@ namespace UnityEngine
         [NonSerialized] private Dictionary<int, float> _floatVelocities;
         [NonSerialized] private Dictionary<int, int> _ints;
         [NonSerialized] private List<float> _layerWeights;
-        [NonSerialized] private Dictionary<int, string> _playedStates;
 
         /// <summary>A stable hash of a parameter or state name: the same name always gives the same id, in every run.</summary>
         public static int StringToHash(string name)
@@ -60,11 +59,6 @@ namespace UnityEngine
             Bools[StringToHash(name)] = true;
         }
 
-        public void ResetTrigger(string name)
-        {
-            Bools[StringToHash(name)] = false;
-        }
-
         public void SetFloat(string name, float value)
         {
             int id = StringToHash(name);
@@ -95,16 +89,6 @@ namespace UnityEngine
             float pull = (velocity + omega * offset) * deltaTime;
             Velocities[id] = (velocity - omega * pull) * decay;
             Floats[id] = value + (offset + pull) * decay;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(StringToHash(name));
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            SetInteger(StringToHash(name), value);
         }
 
         public void SetInteger(int id, int value)
@@ -157,14 +141,6 @@ namespace UnityEngine
 
         // ---- states ----
 
-        /// <summary>Records <paramref name="stateName"/> as the state playing on the layer (layer -1 means the base layer).</summary>
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            if (_playedStates == null)
-                _playedStates = new Dictionary<int, string>();
-            _playedStates[layer < 0 ? 0 : layer] = stateName;
-        }
-
         /// <summary>
         /// The engine evaluates the controller's state machine here; with no controller asset there are no states or
         /// transitions to advance, and the parameters set are already what the animator holds.
@@ -178,8 +154,6 @@ namespace UnityEngine
             get
             {
                 var parts = new List<string>();
-                if (_playedStates != null && _playedStates.TryGetValue(0, out var state))
-                    parts.Add("state=" + state);
                 if (_bools != null)
                     parts.AddRange(_bools.Where(p => p.Value).Select(p => NameOf(p.Key)));
                 if (_ints != null)

@@ -17,20 +17,6 @@ namespace UnityEngine
             SetColor(MainColor, Color.white);
         }
 
-        /// <summary>A copy of another material's properties.</summary>
-        public Material(Material source)
-        {
-            name = source.name;
-            m_Colors.AddRange(source.m_Colors);
-        }
-
-        /// <summary>The main colour (the "_Color" property).</summary>
-        public Color color
-        {
-            get { return GetColor(MainColor); }
-            set { SetColor(MainColor, value); }
-        }
-
         public void SetColor(string propertyName, Color value)
         {
             int index = m_Colors.FindIndex(p => p.name == propertyName);

@@ -1,14 +1,10 @@
 // Stand-in for UnityEngine.Renderer, SpriteRenderer and LineRenderer (engine not rebuilt): what is drawn, kept as data
-// (visibility, material, sprite, tint, flips, line points); nothing is drawn.
-using System;
-
+// (visibility, sprite, tint, line points); nothing is drawn.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private Material m_Material;
-        [NonSerialized] private Material _instance;
 
         /// <summary>Whether the renderer draws; a switched-off renderer shows nothing on the screen.</summary>
         public bool enabled
@@ -16,69 +12,17 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { m_Enabled = value; }
         }
-
-        /// <summary>The material asset as assigned, shared with every renderer that uses it.</summary>
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set
-            {
-                m_Material = value;
-                _instance = null;
-            }
-        }
-
-        /// <summary>
-        /// This renderer's own material: the first read copies the shared material (as the engine does), so changes
-        /// made through it stay with this renderer.
-        /// </summary>
-        public Material material
-        {
-            get
-            {
-                if (!m_Material)
-                    return null;
-                if (!_instance || !ReferenceEquals(_instance, m_Material))
-                {
-                    _instance = new Material(m_Material);
-                    _instance.name = m_Material.name + " (Instance)";
-                    m_Material = _instance;
-                }
-                return _instance;
-            }
-            set { sharedMaterial = value; }
-        }
     }
 
     public class SpriteRenderer : Renderer
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_FlipX;
-        [SerializeField] private bool m_FlipY;
 
         public Sprite sprite
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
-        }
-
-        public Color color
-        {
-            get { return m_Color; }
-            set { m_Color = value; }
-        }
-
-        public bool flipX
-        {
-            get { return m_FlipX; }
-            set { m_FlipX = value; }
-        }
-
-        public bool flipY
-        {
-            get { return m_FlipY; }
-            set { m_FlipY = value; }
         }
 
         internal override string ScreenText

@@ -31,10 +31,5 @@ namespace UnityEngine
         {
             get { return m_Texture; }
         }
-
-        public Rect rect
-        {
-            get { return m_Rect; }
-        }
     }
 }

@@ -77,23 +77,6 @@ namespace UnityEngine
                 m_Pixels[i] = Store(colors[i]);
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height)
-                return;
-            m_Pixels[y * width + x] = Store(color);
-        }
-
-        /// <summary>The pixel at (x, y); coordinates outside the image wrap around (the default repeat mode).</summary>
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Pixels.Length == 0)
-                return Color.clear;
-            x = Wrap(x, width);
-            y = Wrap(y, height);
-            return m_Pixels[y * width + x];
-        }
-
         /// <summary>The engine uploads the pixels to the graphics card here; this stand-in draws nothing, so the pixels set are already final.</summary>
         public void Apply()
         {
@@ -112,12 +95,6 @@ namespace UnityEngine
             if (v >= 1f)
                 return 1f;
             return (float)Math.Round(v * 255f) / 255f;
-        }
-
-        private static int Wrap(int v, int size)
-        {
-            int r = v % size;
-            return r < 0 ? r + size : r;
         }
     }
 }

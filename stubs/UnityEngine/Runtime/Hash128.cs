@@ -62,15 +62,5 @@ namespace UnityEngine
                 return hash;
             }
         }
-
-        public static bool operator ==(Hash128 a, Hash128 b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Hash128 a, Hash128 b)
-        {
-            return !a.Equals(b);
-        }
     }
 }
