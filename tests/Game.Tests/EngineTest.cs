@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -23,8 +25,6 @@ namespace Game.Tests
         protected EngineTest()
         {
             Engine.Reset();
-            // The game relays the frame through a static event: the handlers left by an earlier test's objects go too.
-            typeof(UnityEvents).GetField("OnUpdate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             // No test reaches the game's outside addresses (its server, the bundle address, BigStat): they go to a closed port on
             // this machine, where the request fails as offline; a test that needs a server points them at a listener it starts.
             Config.ServerApiUrl = "http://127.0.0.1:9/api/";
@@ -39,6 +39,23 @@ namespace Game.Tests
         {
             for (int i = 0; i < count; i++)
                 Engine.Step(seconds);
+        }
+
+        protected static GameObject Find(string name)
+        {
+            return GameObject.Find(name);
+        }
+
+        /// <summary>A click on an active object found by name, then one frame.</summary>
+        protected static void Click(string name)
+        {
+            Assert.True(PointerInput.Click(Find(name)), name);
+            Frames(1);
+        }
+
+        protected static string Text(string name)
+        {
+            return Find(name).GetComponent<TMP_Text>().text;
         }
 
         protected static void Seconds(float seconds)

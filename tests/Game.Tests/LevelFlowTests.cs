@@ -30,17 +30,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// The level's objects are unloaded as the engine does (their OnDestroy lets go of the static services).
-        /// </summary>
-        public override void Dispose()
-        {
-            Engine.RegisterScene("Blank", () => { });
-            SceneManager.LoadScene("Blank");
-            Frames(2);
-            base.Dispose();
-        }
-
         private static ResourcesData Resources
         {
             get { return DataBase.instance.ResourcesData; }
@@ -105,14 +94,6 @@ namespace Game.Tests
         {
             return level.currentMap.Value.GetRootGameObjects()[0].GetComponentsInChildren<Transform>(true)
                 .Where(t => t.name == name).Select(t => t.gameObject).ToArray();
-        }
-
-        private static void Click(string name)
-        {
-            var target = PointerInput.FindByName(name);
-            Assert.True(target != null, "no active " + name);
-            PointerInput.Click(target);
-            Frames(1);
         }
 
         /// <summary>Takes the map's mana and its nut (with the coins given first): the level completes.</summary>

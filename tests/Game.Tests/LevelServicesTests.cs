@@ -39,15 +39,6 @@ namespace Game.Tests
             return controller;
         }
 
-        /// <summary>The objects are unloaded as the engine does: their OnDestroy lets go of the static services.</summary>
-        public override void Dispose()
-        {
-            Engine.RegisterScene("Blank", () => { });
-            SceneManager.LoadScene("Blank");
-            Frames(2);
-            base.Dispose();
-        }
-
         private static void Tap(float x, float y)
         {
             Input.SetMousePosition(new Vector3(x, y, 0));

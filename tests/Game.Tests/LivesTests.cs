@@ -72,14 +72,6 @@ namespace Game.Tests
             FB.Host.AddUser(Cid, "Cid");
         }
 
-        public override void Dispose()
-        {
-            Engine.RegisterScene("After", () => { });
-            SceneManager.LoadScene("After");
-            Frames(1);
-            base.Dispose();
-        }
-
         [Fact]
         public void TheButtonCountsTheWaitingRequestsAndTheInboxAcceptsLivesAndAnswersAsksInOneBatch()
         {

@@ -25,20 +25,6 @@ namespace Game.Tests
     /// <summary>The home screen as the example's scenes build it: the main menu, its screens, the start menu.</summary>
     public class MenuTests : EngineTest
     {
-        /// <summary>
-        /// A main menu of an earlier test's scene that was never unloaded still listens to the game's static event bus;
-        /// its handlers for the menu's events go, as on a fresh start.
-        /// </summary>
-        public MenuTests()
-        {
-            var bus = (EventService)typeof(GlobalEventBus).GetField("service", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            bus.UnsubscrubeByType<MapCamera.ZoomEvent>();
-            bus.UnsubscrubeByType<AdsRewardEvent>();
-            bus.UnsubscrubeByType<FBLinkEvent>();
-            bus.UnsubscrubeByType<QuestsController.NewQuestAvaliableEvent>();
-            bus.UnsubscrubeByType<QuestsController.QuestCompletedEvent>();
-        }
-
         private static void Load(string scene)
         {
             Scenes.Register();
@@ -46,39 +32,9 @@ namespace Game.Tests
             Frames(1);
         }
 
-        private static GameObject Find(string name)
-        {
-            return GameObject.Find(name);
-        }
-
-        private static void Click(string name)
-        {
-            Assert.True(PointerInput.Click(Find(name)), name);
-            Frames(1);
-        }
-
-        private static string Text(string name)
-        {
-            return Find(name).GetComponent<TMP_Text>().text;
-        }
-
         private static ResourcesData Resources
         {
             get { return DataBase.instance.ResourcesData; }
-        }
-
-        /// <summary>The scene is unloaded first, so its views let go of the game's static requests and events.</summary>
-        private void Unload()
-        {
-            Engine.RegisterScene("After", () => { });
-            SceneManager.LoadScene("After");
-            Frames(1);
-        }
-
-        public override void Dispose()
-        {
-            Unload();
-            base.Dispose();
         }
 
         [Fact]
@@ -249,7 +205,6 @@ namespace Game.Tests
             Click("Play");
             Assert.Equal("Уровень 1", Text("Boosters Header"));
 
-            Unload();
             Engine.Reset();
             Application.SetPersistentDataPath(DataPath);
             Load(HomeScene.Name);

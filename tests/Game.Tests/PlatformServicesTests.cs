@@ -61,14 +61,6 @@ namespace Game.Tests
             public void Dispose() => listener.Close();
         }
 
-        public override void Dispose()
-        {
-            Engine.RegisterScene("Blank", () => { });
-            SceneManager.LoadScene("Blank");
-            Frames(2);
-            base.Dispose();
-        }
-
         /// <summary>Runs frames until the condition holds (downloads run in real time), at most 10 real seconds.</summary>
         private static bool Until(Func<bool> condition)
         {

@@ -43,17 +43,6 @@ namespace Game.Tests
             Frames(1);
         }
 
-        private static GameObject Find(string name)
-        {
-            return GameObject.Find(name);
-        }
-
-        private static void Click(string name)
-        {
-            Assert.True(PointerInput.Click(Find(name)), name);
-            Frames(1);
-        }
-
         /// <summary>The animation state a map object shows.</summary>
         private static int State(string mapObject)
         {
@@ -82,14 +71,6 @@ namespace Game.Tests
         private string Saved()
         {
             return File.ReadAllText(Path.Combine(DataPath, Config.PersistentStorageFileName));
-        }
-
-        public override void Dispose()
-        {
-            Engine.RegisterScene("After", () => { });
-            SceneManager.LoadScene("After");
-            Frames(1);
-            base.Dispose();
         }
 
         [Fact]

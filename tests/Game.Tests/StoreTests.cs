@@ -27,19 +27,6 @@ namespace Game.Tests
             Frames(1);
         }
 
-        private static void Click(string path)
-        {
-            var target = GameObject.Find(path);
-            Assert.True(target != null, path + " is not shown");
-            PointerInput.Click(target);
-            Frames(1);
-        }
-
-        private static string Text(string path)
-        {
-            return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
-        }
-
         private static BindingProperty<int> Gold
         {
             get { return DataBase.instance.ResourcesData.Gold; }
@@ -54,10 +41,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             StoreService.UserCurrency = "USD";
-            // Closing the scene lets its views drop their event subscriptions and request handlers, as the game does.
-            Engine.RegisterScene("Closed", () => { });
-            SceneManager.LoadScene("Closed");
-            Frames(1);
             base.Dispose();
         }
 
