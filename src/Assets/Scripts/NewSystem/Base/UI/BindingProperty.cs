@@ -3,30 +3,15 @@ using System;
 namespace Assets.Scripts.NewSystem.Base.UI
 {
     /// <summary>
-    /// A value that tells its bound handlers each time it is set, even to the same value.
+    /// The same value as the view models' binding property; here Bind does not push the current
+    /// value, and the returned action unbinds the handler.
     /// </summary>
-    public class BindingProperty<T>
+    public class BindingProperty<T> : Assets.Scripts.Base.Services.UI.ViewModel.BindingProperty<T>
     {
-        private T value;
-        private Action<T> handlers;
-
-        public T Value
+        public new Action Bind(Action<T> handler)
         {
-            get { return value; }
-            set
-            {
-                this.value = value;
-                handlers.SafeInvoke(value);
-            }
-        }
-
-        /// <summary>
-        /// Does not push the current value; the returned action unbinds the handler.
-        /// </summary>
-        public Action Bind(Action<T> handler)
-        {
-            handlers += handler;
-            return () => handlers -= handler;
+            base.Bind(handler);
+            return () => UnBind(handler);
         }
     }
 }
