@@ -10,10 +10,8 @@ namespace Game.Tests
     /// floor whose top is y = 0, between a wall on the left (face x = -8, top y = 6) and a block on the right (face
     /// x = 8, top y = 4.5), under a game gravity of 30. It faces right, as SceneController places it.
     /// </summary>
-    public abstract class PlayerSceneTest : EngineTest
+    public abstract class PlayerSceneTest : PlayfieldTest
     {
-        protected PlayerScript player;
-        protected PlayerViewScript view;
         protected readonly List<string> events = new List<string>();
 
         protected const float MaxRun = 8f;
@@ -52,73 +50,23 @@ namespace Game.Tests
             };
         }
 
-        protected static GameObject Block(string name, Vector2 center, Vector2 size, bool trigger = false)
-        {
-            var go = new GameObject(name);
-            go.transform.position = center;
-            var box = go.AddComponent<BoxCollider2D>();
-            box.size = size;
-            box.isTrigger = trigger;
-            return go;
-        }
-
         /// <summary>
-        /// Builds the level and the player at <paramref name="at"/> (extra adds objects to the level). A level is never the
-        /// game's first half second: the engine runs that first, or the player's jump buffer (0.3 s of real time since a
-        /// press at time 0) would take the start for a fresh press.
+        /// Builds the level and the player at <paramref name="at"/> (extra adds objects to the level).
         /// </summary>
         protected PlayerScript Spawn(ControlsMode mode, Vector2 at, Action extra = null)
         {
-            Frames(30);
-            Physics2D.gravity = new Vector2(0, -30);
-            var death = Engine.Prefab(() => new GameObject("DeathEffect"));
-            var complete = Engine.Prefab(() => new GameObject("CompleteEffect"));
-            Engine.Build(() =>
+            Player(at, mode, Settings(), () =>
             {
-                Block("Floor", new Vector2(0, -0.5f), new Vector2(100, 1));
-                Block("Wall", new Vector2(-8.5f, 3), new Vector2(1, 6));
-                Block("Ledge", new Vector2(10, 2.25f), new Vector2(4, 4.5f));
-
-                var go = new GameObject("Player");
-                go.transform.position = at;
-                var body = go.AddComponent<Rigidbody2D>();
-                go.AddComponent<CircleCollider2D>().radius = 0.5f;
-                player = go.AddComponent<PlayerScript>();
-                player.Control = mode;
-                player.body = body;
-                player.settings = Settings();
-                player.sensorsSettings = new SensorsSettings { FloorOffset = new Vector2(0, -0.5f), FloorSize = new Vector2(0.3f, 0.1f) };
-                player.PlayerMaterial = new Material();
-                player.OnKillEvent = new UnityEngine.Events.UnityEvent();
-
-                var viewGo = new GameObject("PlayerView");
-                view = viewGo.AddComponent<PlayerViewScript>();
-                view.player = player;
-                view.animator = viewGo.AddComponent<Animator>();
-                view.bubble = Child(viewGo, "Bubble");
-                view.flipObject = Child(viewGo, "Flip");
-                Child(view.flipObject, "Squirrel").AddComponent<SpriteRenderer>();
-                view.trailEffect = Child(viewGo, "Trail").AddComponent<ParticleSystem>();
-                view.wallLandEffect = Child(viewGo, "WallLand").AddComponent<ParticleSystem>();
-                view.deathEffect = death;
-                view.completeEffect = complete;
-                player.playerViewScript = view;
-
+                Box("Floor", new Vector2(0, -0.5f), new Vector2(100, 1));
+                Box("Wall", new Vector2(-8.5f, 3), new Vector2(1, 6));
+                Box("Ledge", new Vector2(10, 2.25f), new Vector2(4, 4.5f));
                 if (extra != null)
                     extra();
             });
-            player.LookDirection = 1;
             player.Jumped += () => events.Add("Jumped");
             player.WallJump += () => events.Add("WallJump");
             player.Died += p => events.Add("Died");
             return player;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
         }
 
         protected static void Touch(TouchPhase phase, float x, float y, int finger = 0)
@@ -145,28 +93,6 @@ namespace Game.Tests
             Touch(TouchPhase.Ended, x2, y2);
             Frames(1);
             Input.SetTouches();
-        }
-
-        /// <summary>Runs frames until the condition holds (false after the time is up).</summary>
-        protected static bool Until(Func<bool> condition, float seconds = 3f)
-        {
-            for (int i = 0; i < seconds * 60f; i++)
-            {
-                if (condition())
-                    return true;
-                Frames(1);
-            }
-            return condition();
-        }
-
-        public override void Dispose()
-        {
-            // The controllers listen to the static UnityEvents.OnUpdate: destroying the player disposes them.
-            Input.SetTouches();
-            if (player)
-                UnityEngine.Object.Destroy(player.gameObject);
-            Frames(1);
-            base.Dispose();
         }
     }
 
@@ -414,7 +340,7 @@ namespace Game.Tests
         [Fact]
         public void AHazardKillsUnlessImmortalOrRedSprayedAndInitBringsThePlayerBack()
         {
-            Spawn(ControlsMode.Manual, new Vector2(0, 0.5f), () => Block("Spikes", new Vector2(2, 0.5f), new Vector2(1, 1), true).AddComponent<KillOnCollision>());
+            Spawn(ControlsMode.Manual, new Vector2(0, 0.5f), () => Box("Spikes", new Vector2(2, 0.5f), new Vector2(1, 1), true).AddComponent<KillOnCollision>());
             int kills = 0;
             player.OnKillEvent.AddListener(() => kills++);
             var body = view.GetComponentInChildren<SpriteRenderer>();
@@ -446,7 +372,7 @@ namespace Game.Tests
         [Fact]
         public void GreenSprayCapsTheSpeedForItsTimeAndSpeedZonesChangeTheTopSpeed()
         {
-            Spawn(ControlsMode.Manual, new Vector2(-7, 0.5f), () => Block("Fast", new Vector2(5, 1), new Vector2(4, 2), true).AddComponent<PlayerSpeedChange>().Multiplier = 1.5f);
+            Spawn(ControlsMode.Manual, new Vector2(-7, 0.5f), () => Box("Fast", new Vector2(5, 1), new Vector2(4, 2), true).AddComponent<PlayerSpeedChange>().Multiplier = 1.5f);
             player.SlowMode(Color.green, 1f);
             Input.SetKey(KeyCode.D, true);
             Frames(30);
@@ -469,9 +395,9 @@ namespace Game.Tests
             TurnRightCommand right = null;
             Spawn(ControlsMode.FullAuto, new Vector2(-5.5f, 0.5f), () =>
             {
-                jump = Block("Jump", new Vector2(-4, 1), new Vector2(0.5f, 2), true).AddComponent<JumpCommand>();
-                left = Block("Left", new Vector2(5, 1), new Vector2(0.5f, 2), true).AddComponent<TurnLeftCommand>();
-                right = Block("Right", new Vector2(-6.5f, 1), new Vector2(0.5f, 2), true).AddComponent<TurnRightCommand>();
+                jump = Box("Jump", new Vector2(-4, 1), new Vector2(0.5f, 2), true).AddComponent<JumpCommand>();
+                left = Box("Left", new Vector2(5, 1), new Vector2(0.5f, 2), true).AddComponent<TurnLeftCommand>();
+                right = Box("Right", new Vector2(-6.5f, 1), new Vector2(0.5f, 2), true).AddComponent<TurnRightCommand>();
             });
             Assert.True(Until(() => events.Count > 0));
             Assert.False(jump.enabled);
@@ -487,7 +413,7 @@ namespace Game.Tests
         [Fact]
         public void ClimbUpCommandClimbsWhileHanging()
         {
-            Spawn(ControlsMode.Manual, new Vector2(4, 0.5f), () => Block("ClimbUp", new Vector2(7.5f, 3.5f), new Vector2(1, 2), true).AddComponent<ClimbUpCommand>());
+            Spawn(ControlsMode.Manual, new Vector2(4, 0.5f), () => Box("ClimbUp", new Vector2(7.5f, 3.5f), new Vector2(1, 2), true).AddComponent<ClimbUpCommand>());
             Input.SetKey(KeyCode.D, true);
             Assert.True(Until(() => player.Position.x > 6.5f));
             Tap(1000, 300);
@@ -498,7 +424,7 @@ namespace Game.Tests
         [Fact]
         public void ControlIsOffInsideADisableControlTrigger()
         {
-            Spawn(ControlsMode.Auto, new Vector2(-5, 0.5f), () => Block("NoControl", new Vector2(0, 1), new Vector2(4, 2), true).AddComponent<DisableControlTrigger>());
+            Spawn(ControlsMode.Auto, new Vector2(-5, 0.5f), () => Box("NoControl", new Vector2(0, 1), new Vector2(4, 2), true).AddComponent<DisableControlTrigger>());
             Swipe(700, 300, 800, 300);
             Assert.True(Until(() => player.OnFloor && player.Position.x > -1f));
             Assert.True(player.controller.disabled);
@@ -517,7 +443,7 @@ namespace Game.Tests
             RopeScript rope = null;
             Spawn(ControlsMode.Manual, new Vector2(-7, 0.5f), () =>
             {
-                var go = Block("Rope", new Vector2(-3, 7), new Vector2(0.5f, 4), true);
+                var go = Box("Rope", new Vector2(-3, 7), new Vector2(0.5f, 4), true);
                 go.GetComponent<BoxCollider2D>().offset = new Vector2(0, -3);
                 rope = go.AddComponent<RopeScript>();
             });

@@ -1,7 +1,6 @@
 using System;
 using Example;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -12,8 +11,10 @@ namespace Game.Tests
     public abstract class PlayfieldTest : EngineTest
     {
         protected PlayerScript player;
+        protected PlayerViewScript view;
 
-        protected PlayerScript Player(Vector2 at, ControlsMode mode = ControlsMode.FullAuto)
+        /// <summary>The player (with the maps' settings unless others are given) and what <paramref name="extra"/> adds, built together.</summary>
+        protected PlayerScript Player(Vector2 at, ControlsMode mode = ControlsMode.FullAuto, PlayerSettings playerSettings = null, Action extra = null)
         {
             // The jump buffer counts from the app's start (JumpTime 0): a level starts later than 0.3 s in.
             Seconds(0.5f);
@@ -30,11 +31,11 @@ namespace Game.Tests
                 player = go.AddComponent<PlayerScript>();
                 player.Control = mode;
                 player.body = body;
-                player.settings = settings.playerSettings;
+                player.settings = playerSettings ?? settings.playerSettings;
                 player.sensorsSettings = new SensorsSettings { FloorOffset = new Vector2(0, -0.5f), FloorSize = new Vector2(0.3f, 0.1f) };
                 player.PlayerMaterial = new Material();
 
-                var view = new GameObject("PlayerView").AddComponent<PlayerViewScript>();
+                view = new GameObject("PlayerView").AddComponent<PlayerViewScript>();
                 view.player = player;
                 view.animator = view.gameObject.AddComponent<Animator>();
                 view.bubble = Child(view.transform, "Bubble");
@@ -45,6 +46,8 @@ namespace Game.Tests
                 view.deathEffect = death;
                 view.completeEffect = complete;
                 player.playerViewScript = view;
+                if (extra != null)
+                    extra();
             });
             player.LookDirection = 1;
             return player;
@@ -88,15 +91,6 @@ namespace Game.Tests
             for (int i = 0; i < seconds * 60f && !condition(); i++)
                 Frames(1);
             return condition();
-        }
-
-        public override void Dispose()
-        {
-            // The controllers listen to the static UnityEvents.OnUpdate: destroying the player disposes them.
-            if (player)
-                Object.Destroy(player.gameObject);
-            Frames(1);
-            base.Dispose();
         }
     }
 }
