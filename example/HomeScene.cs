@@ -2,6 +2,7 @@
 // code from the game's own classes and wired as the scene files wire them: buttons call what the inspector had them
 // call, private [SerializeField] fields are set through Wire. The dialogs start switched off under the DialogsLayer.
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Base.Services.UI.View;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.UI.Views.Boosters;
@@ -55,7 +56,6 @@ namespace Example
             controller.MainMenu = MainMenu(ui.transform);
             controller.DialogsLayer = Child(ui.transform, "Dialogs").AddComponent<DialogsLayer>();
             var dialogs = controller.DialogsLayer.transform;
-            Store(dialogs);
             Settings(dialogs);
             Boosters(dialogs);
             BoostersStoreDialog(dialogs);
@@ -68,9 +68,9 @@ namespace Example
             LivesInbox(dialogs);
             foreach (Transform dialog in dialogs)
                 dialog.gameObject.SetActive(false);
+            // Saved open, so its boosters tab (the booster data every booster view reads) wakes with the scene.
+            Store(dialogs);
             CutScenes(ui.transform);
-            // The booster data the selection and purchase views read; it lives outside the dialogs, so it is there from the start.
-            BoostersStore(new GameObject("Boosters Store"));
         }
 
         /// <summary>The home map: its camera, the map objects the quests repair, the start of a level.</summary>
@@ -183,9 +183,11 @@ namespace Example
             }
             Wire.Set(store, "_moneyStore", money);
 
+            // The boosters tab is a booster choice: its view fills each booster's count and state when the tab first
+            // shows, and one with none left opens its purchase at its price.
             var boosters = BoostersStore(Child(go.transform, "Booster Packs"));
-            foreach (var data in boosters.BoostersDatas)
-                Selector(boosters.transform, data.name + " Pack", data.type);
+            boosters.boostersUiView = boosters.gameObject.AddComponent<BoostersUIView>();
+            boosters.boostersUiView.BoostersSelectors = boosters.BoostersDatas.Select(data => Selector(boosters.transform, data.name + " Pack", data.type)).ToArray();
             Wire.Set(store, "_boostersStore", boosters);
         }
 

@@ -115,11 +115,10 @@ namespace Example
             dialogs.AddComponent<DialogsLayer>();
             HomeScene.Boosters(dialogs.transform);
             HomeScene.BoostersStoreDialog(dialogs.transform);
-            HomeScene.Store(dialogs.transform);
             HomeScene.Health(dialogs.transform);
             foreach (Transform dialog in dialogs.transform)
                 dialog.gameObject.SetActive(false);
-            HomeScene.BoostersStore(new GameObject("Boosters Store"));
+            HomeScene.Store(dialogs.transform);
 
             // The world: the player, its view, the ghost of the best run, the start marker, the camera and the heat map.
             var playerObject = new GameObject("Player");

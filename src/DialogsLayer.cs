@@ -14,14 +14,27 @@ public class DialogsLayer : MonoBehaviour, IDialogsFactory
     private readonly List<Component> opened = new List<Component>();
     private Button blocker;
 
+    /// <summary>
+    /// A dialog that the scene holds open wakes with it and is closed here, before the first frame.
+    /// </summary>
+    private void Start()
+    {
+        foreach (Transform dialog in transform)
+            if (!opened.Exists(open => open.transform == dialog))
+                dialog.gameObject.SetActive(false);
+    }
+
     public T GetDialog<T>()
     {
-        var dialog = GetComponentInChildren<T>(true);
-        if (dialog != null)
-            return dialog;
+        foreach (Transform child in transform)
+        {
+            var dialog = child.GetComponent<T>();
+            if (dialog != null)
+                return dialog;
+        }
         var prefab = Resources.Load(DialogsPath + typeof(T).Name, typeof(T)) as Component;
         if (prefab == null)
-            return dialog;
+            return default(T);
         return (T)(object)Instantiate(prefab, transform, false);
     }
 

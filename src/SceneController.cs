@@ -489,6 +489,8 @@ public partial class SceneController : MonoBehaviour
         // when the new run is shorter.
         if (ghostPath == null || !ghostFinished || ghostPath.Count > player.stateHistory.Count) SaveHistory();
         ghostFinished = true;
+        // The tutorial is its tutorial levels: the first level past them completes it.
+        if (!IsTutorialLevel) PersistentStorage.data.TutorialStep = PersistentStorage.TutorialStep.Complete;
         PersistentStorage.Save();
         heatmap.OnFinish();
         player.OnComplete.Invoke();

@@ -20,11 +20,24 @@ namespace Utils
         }
 
         /// <summary>
-        /// Adds noise(t) to the curve; a noise that is 0 at 0 and 1 keeps the ends in place.
+        /// The curve with a noise across the path: as a position easing, SimpleTween moves the object
+        /// noise(t) units sideways (screen pixels for UI); a noise that is 0 at 0 and 1 keeps the ends
+        /// in place.
         /// </summary>
         public static EasingFunc WithNoise(EasingFunc easing, Func<float, float> noise)
         {
-            return t => easing(t) + noise(t);
+            return new Noisy { easing = easing, noise = noise }.Ease;
+        }
+
+        public class Noisy
+        {
+            public EasingFunc easing;
+            public Func<float, float> noise;
+
+            public float Ease(float t)
+            {
+                return easing(t);
+            }
         }
     }
 }

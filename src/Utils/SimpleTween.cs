@@ -27,6 +27,12 @@ namespace Utils
                     var endPosition = target.positionFunc != null ? target.positionFunc() : target.position.Value;
                     float k = target.positionEasing == null ? eased : target.positionEasing(eased);
                     transform.position = Vector3.LerpUnclamped(startPosition, endPosition, k);
+                    var noisy = target.positionEasing?.Target as Easing.Noisy;
+                    if (noisy != null)
+                    {
+                        var path = endPosition - startPosition;
+                        transform.position += new Vector3(-path.y, path.x, 0).normalized * noisy.noise(eased);
+                    }
                 }
                 if (target.scale.HasValue)
                 {

@@ -171,6 +171,7 @@ namespace Game.Tests
             Assert.Equal((130, 27, 6), (Resources.Gold.Value, Resources.Nuts.Value, Resources.Level.Value));
             PersistentStorage.Load();
             Assert.Equal((130, 27, 6), (PersistentStorage.data.Resources.Gold.Value, PersistentStorage.data.Resources.Nuts.Value, PersistentStorage.data.Level));
+            Assert.Equal(PersistentStorage.TutorialStep.Complete, PersistentStorage.data.TutorialStep); // the first level past the tutorial
         }
 
         [Theory]
@@ -190,6 +191,7 @@ namespace Game.Tests
             Assert.Equal("0", level.UI.Complete.timeCoinsText.text);
             Assert.True(level.UI.Complete.lifeReward.activeSelf);
             Assert.Equal(2, Resources.Level.Value);
+            Assert.Equal(PersistentStorage.TutorialStep.None, PersistentStorage.data.TutorialStep);
 
             Resources.Level.Value = levelBeforeNext;
             Click("Next");

@@ -55,11 +55,15 @@ namespace Game.Tests
             FB.Host.UserId = "100";
             FB.Host.Currency = "RUB";
             FB.LogInWithReadPermissions();
+            HomeScene.Register();
+            SceneManager.LoadScene(HomeScene.StartMenu);
+            Seconds(3.1f); // the user's currency is asked for 3 s after the start, on the start menu
             StartHome();
-            Seconds(3.1f); // the user's currency is asked for 3 s after the start
 
             Click("Boosters Shop");
-            Assert.NotNull(GameObject.Find("Store/Booster Packs"));
+            Assert.Same(BoostersStore.Instance, Find("Store/Booster Packs").GetComponent<BoostersStore>()); // the game's one booster store
+            Assert.Equal("+", Text("Store/Booster Packs/Gold Pack/Count"));
+            Assert.Equal("OutOfStock", Find("Store/Booster Packs/Gold Pack/Mark").GetComponent<Image>().sprite.name);
             Assert.Null(GameObject.Find("Store/Coin Packs"));
             Click("Store/Coins Tab");
             Assert.Null(GameObject.Find("Store/Booster Packs"));
@@ -87,6 +91,7 @@ namespace Game.Tests
             Assert.Empty(Payments());
 
             OpenIAB.TestMarkNextPurchasePaid();
+            Input.SetMousePosition(new Vector2(640, 300));
             Click("Store/Coin Packs/gold_micro_pack");
             Assert.Equal(5500, Gold.Value);
             Assert.Equal(new[]
@@ -95,10 +100,14 @@ namespace Game.Tests
                 "RealPayment \"gold_micro_pack\" paymentId=TEST.0001 price=4.99 currency=USD"
             }, Payments());
             Frames(5);
-            Assert.Equal(6, dialogs.Cast<Transform>().Count(t => t != null && t.name.StartsWith("Coin Icon"))); // bulks of 1000 fly in
+            var coins = dialogs.Cast<Transform>().Where(t => t != null && t.name.StartsWith("Coin Icon")).ToArray();
+            Assert.Equal(6, coins.Length); // bulks of 1000 fly in from the pointer to the coin icon, wobbling a little
+            Assert.All(coins, c => Assert.True(c.position.x > -30 && c.position.x < 670 && c.position.y > -30 && c.position.y < 330, c.position.ToString()));
             Seconds(1.5f);
             Assert.Equal(0, dialogs.Cast<Transform>().Count(t => t != null && t.name.StartsWith("Coin Icon")));
             Assert.Equal("5 500", Text("Coins Button/Coins"));
+            PersistentStorage.Load();
+            Assert.Equal(5500, PersistentStorage.data.Resources.Gold.Value);
         }
 
         [Fact]
@@ -135,6 +144,7 @@ namespace Game.Tests
             Click("Booster Purchase/Buy Booster");
             Assert.Equal(700, Gold.Value);
             Assert.Equal("700", Text("Coins Button/Coins"));
+            PersistentStorage.Load();
             Assert.Equal(1, PersistentStorage.data.GetBoostersCount(BoosterType.TRAP_DISABLE));
             Assert.Null(GameObject.Find("Booster Purchase"));
             menu.OpenBoosters();
@@ -152,7 +162,21 @@ namespace Game.Tests
             Assert.Equal(299, Gold.Value);
             Assert.Equal(0, PersistentStorage.data.GetBoostersCount(BoosterType.ARMOR_ENABLE));
             Assert.NotNull(GameObject.Find("Store/Coin Packs"));
+            Assert.Null(GameObject.Find("Store/Booster Packs"));
             Assert.NotNull(GameObject.Find("Booster Purchase"));
+        }
+
+        [Fact]
+        public void TheBoosterChoiceOpenedTwiceStartsTheLevelForOneLife()
+        {
+            Scenes.Register();
+            StartHome();
+            var lives = DataBase.instance.ResourcesData.Health.Value.Data.Count;
+            Click("Main Menu/Footer/Play");
+            Click("Boosters Close");
+            Click("Main Menu/Footer/Play");
+            Click("Boosters/Play Level");
+            Assert.Equal(lives - 1, DataBase.instance.ResourcesData.Health.Value.Data.Count);
         }
 
         [Fact]

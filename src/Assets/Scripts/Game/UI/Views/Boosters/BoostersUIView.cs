@@ -54,10 +54,13 @@ namespace Assets.Scripts.Game.UI.Views.Boosters
             BoostersManager.Instance.boostersUiView = this;
             HeaderText.text = LocalizationDB.Localize("Level") + " " + global::RaceForNuts.PersistentStorage.data.Level;
 
-            // Every Show adds one more subscription and one more click listener per button to this
-            // instance.
-            DisposeActions += GlobalEventBus.Subscribe<BoostersUpdated>(e => UpdateBoostersUIViews());
+            // The dialog is shown again and again: each Show replaces the previous subscription and
+            // listeners, so one of each stays.
+            DisposeActions.SafeInvoke();
+            DisposeActions = GlobalEventBus.Subscribe<BoostersUpdated>(e => UpdateBoostersUIViews());
+            PlayButton.onClick.RemoveListener(Play);
             PlayButton.onClick.AddListener(Play);
+            CloseButton.onClick.RemoveListener(Close);
             CloseButton.onClick.AddListener(Close);
 
             BoostersManager.Instance.ClearSelectedBoosters(); //сбрасываем выделения перед каждым открытием окна

@@ -156,6 +156,7 @@ namespace Assets.Scripts.Game.UI.Views.Store
             {
                 var coins = coinsPurchases[sku];
                 DataBase.instance.ResourcesData.Gold.Value += coins;
+                PersistentStorage.Save();
                 Analytics.CurrencyAccrual(coins, "Coins", AccrualType.Purchased);
                 var dialog = GameObject.FindObjectOfType<DialogsLayer>();
                 GlobalRequest.Request(new AniamateCoinsEarn()

@@ -47,13 +47,14 @@ namespace Assets.Scripts.Game.UI.Views.Store.Boosters
             {
                 DataBase.instance.ResourcesData.Gold.Value -= boosterData.Price;
                 boosterData.count++;
+                PersistentStorage.Save();
                 BoostersManager.Instance.boostersUiView.UpdateBoostersUIViews();
                 MainMenuViewModel.instance.SyncResources();
                 return true;
             }
             else
             {
-                Dialogs.Show<StoreUIView>();
+                Dialogs.Show<StoreUIView>().Show(false);
                 return false;
             }
         }
