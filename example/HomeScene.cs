@@ -384,6 +384,7 @@ namespace Example
             layer.AddComponent<CutSceneLayer>();
             var actor = Child(layer.transform, "Cutscene").AddComponent<CutSceneActorScript>();
             actor.animator = actor.gameObject.AddComponent<Animator>();
+            actor.animator.AddTriggerEvent("Skip", "UpdateMessageText");
             actor.actorImage = Image(actor.transform, "Actor").GetComponent<Image>();
             actor.mapImage = Image(actor.transform, "Cutscene Map").GetComponent<Image>();
             actor.messageField = Label(actor.transform, "Message", "");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using Assets.Scripts.Base.Services.Http;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.UI.Views.Store.Boosters;
@@ -11,7 +10,6 @@ using Assets.Scripts.GameV2.Objects.Enemy;
 using Example;
 using RaceForNuts;
 using RaceForNuts.Objects;
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -22,8 +20,8 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// The level's camera, heat map, boosters in play, slow-motion zone, visual-scripting toggles, coin spawner, cutscene
-    /// dialog, debug console and error log.
+    /// The level's camera, heat map, boosters in play, slow-motion zone, visual-scripting toggles, coin spawner, debug
+    /// console and error log.
     /// </summary>
     public class LevelServicesTests : PlayfieldTest
     {
@@ -300,47 +298,6 @@ namespace Game.Tests
             Assert.Equal(new PersistentStorage.Data().Resources.Gold.Value, DataBase.instance.ResourcesData.Gold.Value);
             GUILayout.Click("Close");
             Frames(1);
-        }
-
-        [Fact]
-        public void CutsceneDialogShowsItsStagesOneAfterAnotherAndCompletesOnce()
-        {
-            CutSceneLayer layer = null;
-            CutSceneActorScript actor = null;
-            Engine.Build(() =>
-            {
-                layer = new GameObject("CutSceneLayer").AddComponent<CutSceneLayer>();
-                var go = new GameObject("Actor");
-                go.transform.SetParent(layer.transform, false);
-                actor = go.AddComponent<CutSceneActorScript>();
-                actor.animator = go.AddComponent<Animator>();
-                actor.messageField = new GameObject("Message").AddComponent<TextMeshProUGUI>();
-                actor.actorImage = new GameObject("ActorImage").AddComponent<Image>();
-                actor.mapImage = new GameObject("MapImage").AddComponent<Image>();
-            });
-            var seen = new List<string>();
-            Action<string> hook = seen.Add;
-            MessageHandler.Instance.MessageProcessed += hook;
-            int completed = 0;
-            GlobalRequest.Request(new ShowCutsceneDialogRequest
-            {
-                messages = new CutSceneStage[] { "@@Hello", CutSceneUtils.CutSceneUtils.HideMap("Second line") },
-                onComplete = () => completed++
-            });
-            Assert.Equal("@@Hello", actor.messageField.text);
-            Assert.True(actor.animator.GetBool("Active"));
-            PointerInput.Click(layer.gameObject);
-            Assert.Equal("@@Hello", actor.messageField.text);
-            // The "Skip" clip's animation event brings the next stage.
-            typeof(CutSceneActorScript).GetMethod("UpdateMessageText", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actor, null);
-            Assert.Equal("Second line", actor.messageField.text);
-            Assert.Equal(0, completed);
-            PointerInput.Click(layer.gameObject);
-            PointerInput.Click(layer.gameObject);
-            Assert.Equal(1, completed);
-            Assert.False(actor.animator.GetBool("Active"));
-            Assert.Equal(new[] { "@@Hello", "Second line" }, seen);
-            MessageHandler.Instance.MessageProcessed -= hook;
         }
 
         [Fact]

@@ -145,6 +145,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachClickOnACutsceneShowsItsNextLineAndTheLastClosesItSoQuest13OpensTheDoor()
+        {
+            StartHome(data =>
+            {
+                data.CompletedQuests.AddRange(Enumerable.Range(0, 13));
+                data.Resources.Nuts.Value = 4;
+            });
+            Click("Tasks");
+            Click("Complete Quest");
+            Seconds(5);
+            Assert.Equal("Pass me candy, my friend.", Text("Message"));
+            for (int i = 0; i < 8; i++)
+                Click("Cutscene Layer");
+            Assert.Equal("Let's go and visit your neighbour.", Text("Message"));
+            Assert.Equal((true, 0), (CutSceneLayer.HasActiveScene, State("Door")));
+            Click("Cutscene Layer");
+            Seconds(1);
+            Assert.Equal((false, 1), (CutSceneLayer.HasActiveScene, State("Door")));
+        }
+
+        [Fact]
         public void ARepairAnimatesEachObjectOfTheTypeInTurnIsKeptForTheNextMapAndATypeCanBeHighlighted()
         {
             StartHome();

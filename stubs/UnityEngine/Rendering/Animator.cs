@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animator (engine not rebuilt): the parameters, layer weights and speed of an animator,
-// kept as data keyed by name hash; there is no controller asset and no state machine is evaluated.
+// kept as data keyed by name hash; there is no controller asset and no state machine is evaluated. The host may give the
+// clip a trigger plays its animation event: setting the trigger then sends that method to the animator's object.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -19,6 +20,14 @@ namespace UnityEngine
         [NonSerialized] private Dictionary<int, float> _floatVelocities;
         [NonSerialized] private Dictionary<int, int> _ints;
         [NonSerialized] private List<float> _layerWeights;
+        [SerializeField] private List<TriggerEvent> m_TriggerEvents = new List<TriggerEvent>();
+
+        [Serializable]
+        private class TriggerEvent
+        {
+            public string trigger;
+            public string functionName;
+        }
 
         /// <summary>A stable hash of a parameter or state name: the same name always gives the same id, in every run.</summary>
         public static int StringToHash(string name)
@@ -57,6 +66,18 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             Bools[StringToHash(name)] = true;
+            if (enabled)
+                foreach (var clipEvent in m_TriggerEvents.Where(e => e.trigger == name).ToArray())
+                    Messages.Send(gameObject, clipEvent.functionName, null);
+        }
+
+        /// <summary>
+        /// Gives the clip that the trigger plays an animation event: the engine sends the method to this object when the
+        /// clip plays, here as soon as the trigger is set.
+        /// </summary>
+        public void AddTriggerEvent(string trigger, string functionName)
+        {
+            m_TriggerEvents.Add(new TriggerEvent { trigger = trigger, functionName = functionName });
         }
 
         public void SetFloat(string name, float value)
