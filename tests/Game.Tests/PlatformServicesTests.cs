@@ -202,6 +202,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithTheSwitchTheLevelsMapComesAsABundleFromTheStartsLocalServerAndIsCached()
+        {
+            Save(1, DateTime.UtcNow, DateTime.UtcNow);
+            using (LocalServer.Start())
+            {
+                MapListAsset.LoadMapsFromServer = true;
+                AssetBundleManager.manifest = null;
+                try
+                {
+                    Play();
+                    Assert.True(Until(() => Object.FindObjectOfType<SceneController>()?.currentMap?.name == "Map1"));
+                    Assert.True(Caching.IsVersionCached(AssetBundleManager.GetFullUrl("map1"), AssetBundleManager.manifest.GetAssetBundleHash("map1").GetHashCode()));
+                }
+                finally
+                {
+                    MapListAsset.LoadMapsFromServer = false;
+                    AssetBundleManager.manifest = null;
+                    AssetBundleManager.UnloadBundle("map1");
+                }
+            }
+        }
+
+        [Fact]
         public void ALevelSendsStartDeathAndEndToDevToDevAndStartAndFinishToBigStat()
         {
             Save(5, DateTime.UtcNow, DateTime.UtcNow);
