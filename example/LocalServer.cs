@@ -21,8 +21,17 @@ namespace Example
 
         public static HttpListener Start()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
+            // Port 8154 when it is free, so that the bundles one start caches (keyed by their url) serve the next start.
+            var free = new TcpListener(IPAddress.Loopback, 8154);
+            try
+            {
+                free.Start();
+            }
+            catch (SocketException)
+            {
+                free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+            }
             var address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             var listener = new HttpListener();
