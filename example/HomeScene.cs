@@ -57,7 +57,7 @@ namespace Example
             var dialogs = controller.DialogsLayer.transform;
             Store(dialogs);
             Settings(dialogs);
-            Boosters(dialogs);
+            Boosters(dialogs, controller.MainMenu);
             BoostersStoreDialog(dialogs);
             Health(dialogs);
             KnowledgeBase(dialogs);
@@ -98,6 +98,10 @@ namespace Example
             MapObject(objects.transform, "Door", MapObjectEnum.Door, 9, 0);
             MapObject(objects.transform, "Leaf", MapObjectEnum.Leaf, -1, -3);
             MapObject(objects.transform, "Stick", MapObjectEnum.Stick, 2, -3);
+            // Five litter items, as many as grow back (GarbageAppearance's maximum).
+            MapObject(objects.transform, "Leaf 2", MapObjectEnum.Leaf, -4, -4);
+            MapObject(objects.transform, "Stick 2", MapObjectEnum.Stick, 4, -4);
+            MapObject(objects.transform, "Leaf 3", MapObjectEnum.Leaf, 7, -3);
             return map;
         }
 
@@ -137,6 +141,11 @@ namespace Example
             Localized(level.transform, "Level Label", "Level");
             Wire.Set(view, "CurrentLevelText", Label(level.transform, "Level Number", ""));
             Wire.Set(view, "ZoomLabel", Label(header, "Zoom", ""));
+            var debug = Child(header, "Debug");
+            Wire.Set(view, "DebugObject", debug);
+            Button(debug.transform, "Zoom Limits").onClick.AddListener(view.ToggleZoomLimits);
+            Button(debug.transform, "Texture Up").onClick.AddListener(view.IncTextureResolution);
+            Button(debug.transform, "Texture Down").onClick.AddListener(view.DecTextureResolution);
 
             view.Footer = Child(go.transform, "Footer");
             var footer = view.Footer.transform;
@@ -215,6 +224,9 @@ namespace Example
             // The dropdown's option list: English is option 0, Russian option 1.
             Button(dropdown.transform, "English").onClick.AddListener(() => dropdown.value = 0);
             Button(dropdown.transform, "Russian").onClick.AddListener(() => dropdown.value = 1);
+            var notifications = Child(settings.transform, "Notifications").AddComponent<Toggle>();
+            notifications.isOn = NotificationsManager.IsActive;
+            notifications.onValueChanged.AddListener(on => NotificationsManager.ChangeState());
             Wire.Set(view, "_settings", settings);
 
             Wire.Set(view, "_news", Child(go.transform, "News").AddComponent<News>());
@@ -244,8 +256,8 @@ namespace Example
             Wire.Set(view, "_moreGames", moreGames);
         }
 
-        /// <summary>The booster selection before a level: one selector per booster and the play button.</summary>
-        internal static void Boosters(Transform dialogs)
+        /// <summary>The booster selection before a level: one selector per booster and the play button (and, on the home screen, the booster store).</summary>
+        internal static void Boosters(Transform dialogs, MainMenuUIView menu = null)
         {
             var view = Child(dialogs, "Boosters").AddComponent<BoostersUIView>();
             view.HeaderText = Label(view.transform, "Boosters Header", "");
@@ -257,6 +269,8 @@ namespace Example
                 Selector(view.transform, "Trap Booster", BoosterType.TRAP_DISABLE),
                 Selector(view.transform, "Armor Booster", BoosterType.ARMOR_ENABLE),
             };
+            if (menu != null)
+                Button(view.transform, "Buy Boosters").onClick.AddListener(menu.OpenBoostersStore);
         }
 
         internal static void BoostersStoreDialog(Transform dialogs)

@@ -1,9 +1,11 @@
 // The start: a console program that plays the engine's part for the game's scripts. It registers the scenes and assets,
 // starts the first scene, runs the frame loop and reads input lines (from stdin, or a file given as argument):
-//   frames N | seconds S | click NAME | tap X Y | hold X Y S | swipe X1 Y1 X2 Y2 | key KEYCODE S | screen | quit
+//   frames N | seconds S | click NAME | tap X Y | hold X Y S | swipe X1 Y1 X2 Y2 | pinch X Y FROM TO | key KEYCODE S |
+//   pause | resume | fbrequest FRIEND_ID SendLife|AskLife | screen | quit
 using System;
 using System.Globalization;
 using System.IO;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -13,11 +15,17 @@ namespace Example
     {
         private const float Frame = 1f / 60f;
 
+        /// <summary>The Facebook account on the device: the player signs in as this user whenever the game asks.</summary>
+        public const string FacebookUserId = "1001";
+        public const string FacebookUserName = "Local Player";
+
         public static int Main(string[] args)
         {
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Application.SetPersistentDataPath(Path.Combine(Directory.GetCurrentDirectory(), "save"));
             LocalServer.Start();
+            FB.Host.UserId = FacebookUserId;
+            FB.Host.UserName = FacebookUserName;
             Scenes.Register();
             Scenes.Start();
             Frames(1);
@@ -30,13 +38,16 @@ namespace Example
                 try
                 {
                     if (!Run(words))
-                        return 0;
+                        break;
                 }
                 catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
                 {
                     Console.WriteLine("? " + line + " (" + e.Message + ")");
                 }
             }
+            // Quit, or the end of the input: the game gets OnApplicationQuit, then its objects go as the engine ends.
+            Engine.Quit();
+            Engine.Reset();
             return 0;
         }
 
@@ -51,12 +62,15 @@ namespace Example
                     Seconds(F(w[1]));
                     break;
                 case "click":
-                    var target = PointerInput.FindByName(string.Join(" ", w, 1, w.Length - 1));
-                    if (target == null)
-                        Console.WriteLine("no active object named " + string.Join(" ", w, 1, w.Length - 1));
-                    else
+                    var name = string.Join(" ", w, 1, w.Length - 1);
+                    var target = PointerInput.FindByName(name);
+                    if (target != null)
                         PointerInput.Click(target);
+                    else
+                        GUILayout.Click(name);
                     Frames(1);
+                    if (target == null && GUILayout.Missed > 0)
+                        Console.WriteLine("no active object or button named " + name);
                     break;
                 case "tap":
                     Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[1]), F(w[2])), 0f);
@@ -66,6 +80,19 @@ namespace Example
                     break;
                 case "swipe":
                     Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), 0.15f);
+                    break;
+                case "pinch":
+                    Pinch(new Vector2(F(w[1]), F(w[2])), F(w[3]), F(w[4]));
+                    break;
+                case "pause":
+                case "resume":
+                    // The app goes to the background or comes back, as on a device.
+                    Engine.Pause(w[0] == "pause");
+                    break;
+                case "fbrequest":
+                    // A friend of the local user sends the player the game's app request: SendLife gives a life, AskLife asks for one.
+                    FB.Host.AddUser(w[1], "Friend " + w[1]);
+                    FB.Host.AddRequest(w[1], FacebookUserId, w[2]);
                     break;
                 case "key":
                     var key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
@@ -104,6 +131,32 @@ namespace Example
             Frames(1);
             Input.SetTouches();
             Frames(1);
+        }
+
+        /// <summary>Two fingers either side of a point, moving from one distance apart to another over 0.15 s, then up.</summary>
+        private static void Pinch(Vector2 centre, float from, float to)
+        {
+            const int steps = 9;
+            var half = new Vector2(from / 2, 0);
+            SetTouches(centre, half, Vector2.zero, TouchPhase.Began);
+            Frames(1);
+            for (int i = 1; i <= steps; i++)
+            {
+                var next = new Vector2((from + (to - from) * i / steps) / 2, 0);
+                SetTouches(centre, next, next - half, TouchPhase.Moved);
+                half = next;
+                Frames(1);
+            }
+            SetTouches(centre, half, Vector2.zero, TouchPhase.Ended);
+            Frames(1);
+            Input.SetTouches();
+            Frames(1);
+        }
+
+        private static void SetTouches(Vector2 centre, Vector2 half, Vector2 delta, TouchPhase phase)
+        {
+            Input.SetTouches(new Touch { fingerId = 0, position = centre - half, deltaPosition = -delta, phase = phase },
+                new Touch { fingerId = 1, position = centre + half, deltaPosition = delta, phase = phase });
         }
 
         private static void SetTouch(Vector2 position, Vector2 delta, TouchPhase phase, bool down)

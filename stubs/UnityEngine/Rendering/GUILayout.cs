@@ -47,9 +47,13 @@ namespace UnityEngine
             clicks.Add(text);
         }
 
+        /// <summary>How many of the last frame's clicks no button took.</summary>
+        public static int Missed { get; private set; }
+
         /// <summary>A click that no button took during the frame's OnGUI is lost.</summary>
         internal static void EndFrame()
         {
+            Missed = clicks.Count;
             clicks.Clear();
         }
     }
