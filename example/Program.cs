@@ -133,21 +133,16 @@ namespace Example
             Frames(1);
         }
 
-        /// <summary>Two fingers either side of a point, moving from one distance apart to another over 0.15 s, then up.</summary>
-        private static void Pinch(Vector2 centre, float from, float to)
+        /// <summary>Two fingers either side of a point, put down one distance apart, moved to the other in one frame, then up.</summary>
+        public static void Pinch(Vector2 centre, float from, float to)
         {
-            const int steps = 9;
-            var half = new Vector2(from / 2, 0);
-            SetTouches(centre, half, Vector2.zero, TouchPhase.Began);
+            var before = new Vector2(from / 2, 0);
+            var after = new Vector2(to / 2, 0);
+            SetTouches(centre, before, Vector2.zero, TouchPhase.Began);
             Frames(1);
-            for (int i = 1; i <= steps; i++)
-            {
-                var next = new Vector2((from + (to - from) * i / steps) / 2, 0);
-                SetTouches(centre, next, next - half, TouchPhase.Moved);
-                half = next;
-                Frames(1);
-            }
-            SetTouches(centre, half, Vector2.zero, TouchPhase.Ended);
+            SetTouches(centre, after, after - before, TouchPhase.Moved);
+            Frames(1);
+            SetTouches(centre, after, Vector2.zero, TouchPhase.Ended);
             Frames(1);
             Input.SetTouches();
             Frames(1);

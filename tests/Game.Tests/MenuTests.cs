@@ -300,30 +300,37 @@ namespace Game.Tests
         {
             Load(HomeScene.Name);
             var camera = Find("Map Camera").GetComponent<Camera>();
-            Pinch(40, 50);
+            var centre = new Vector2(640, 360);
+            Program.Pinch(centre, 40, 50);
             Assert.Equal(4f, camera.orthographicSize, 3);
             Assert.Equal("%125", Text("Zoom"));
-            Pinch(50, 200);
+            Program.Pinch(centre, 50, 200);
             Assert.Equal(3f, camera.orthographicSize, 3);
             Assert.Equal("%166", Text("Zoom"));
-            var menu = Find("Main Menu").GetComponent<MainMenuUIView>();
-            menu.ToggleZoomLimits();
-            Pinch(50, 100);
-            menu.ToggleZoomLimits();
+            Click("Zoom Limits");
+            Program.Pinch(centre, 50, 100);
+            Click("Zoom Limits");
             Assert.Equal(1.5f, camera.orthographicSize, 3);
             Assert.Equal("%333", Text("Zoom"));
         }
 
-        /// <summary>Two fingers on either side of the screen's centre move from the one distance to the other.</summary>
-        private static void Pinch(float from, float to)
+        [Fact]
+        public void TheTextureButtonsTheBoosterStoreButtonAndTheNotificationsToggleDoTheirJobs()
         {
-            var centre = new Vector2(640, 360);
-            var step = new Vector2((to - from) / 2, 0);
-            Input.SetTouches(
-                new Touch { fingerId = 0, position = centre - new Vector2(to / 2, 0), deltaPosition = -step, phase = TouchPhase.Moved },
-                new Touch { fingerId = 1, position = centre + new Vector2(to / 2, 0), deltaPosition = step, phase = TouchPhase.Moved });
-            Frames(1);
-            Input.SetTouches();
+            Load(HomeScene.Name);
+            Click("Texture Up");
+            Click("Texture Down");
+            Click("Texture Down");
+            Assert.Equal(1, QualitySettings.masterTextureLimit);
+            Click("Play");
+            Click("Buy Boosters");
+            Assert.Null(Find("Boosters"));
+            Assert.NotNull(Find("Booster Purchase"));
+            Click("Settings");
+            Click("Notifications");
+            var off = !NotificationsManager.IsActive.Value && !PersistentStorage.data.NotificationState;
+            Click("Notifications");
+            Assert.True(off && NotificationsManager.IsActive.Value);
         }
     }
 }

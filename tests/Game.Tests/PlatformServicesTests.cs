@@ -135,6 +135,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDebugConsoleOpensOnItsCornerTapsAndItsSendLogSendsTheErrorsToTheGameServer()
+        {
+            using (var server = new Loopback(path => new byte[0]))
+            {
+                Config.ServerApiUrl = server.Url + "/api/";
+                Scenes.Register();
+                SceneManager.LoadScene(Scenes.First);
+                Frames(1);
+                UnityEngine.Debug.LogError("broken");
+                // Top left, top left, bottom right, bottom right, top right, top left, bottom right, bottom left.
+                foreach (var corner in new[] { 0, 0, 3, 3, 1, 0, 3, 2 })
+                {
+                    Input.SetMousePosition(new Vector2(corner % 2 * 1000 + 100, corner < 2 ? 600 : 100));
+                    Input.SetMouseButton(0, true);
+                    Frames(1);
+                    Input.SetMouseButton(0, false);
+                    Frames(1);
+                }
+                GUILayout.Click("Send Log");
+                Frames(1);
+                Assert.True(Until(() => server.Requests.Any(p => p.StartsWith("/api/errors.php?device_id=") && p.Contains("broken"))));
+            }
+        }
+
+        [Fact]
         public void AMapBundleAndItsDependencyDownloadWithProgressAndErrorAreCachedAndTheMapLoads()
         {
             const string manifest = "{\"manifest\":{\"map2\":{\"hash\":\"2a\",\"dependencies\":[\"common_art\"]},\"common_art\":{\"hash\":\"c0\"}}}";

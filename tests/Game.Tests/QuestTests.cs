@@ -168,9 +168,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AfterQuest7AClickOnLitterRemovesItPays20CoinsOnceAndItGrowsBackThreeHoursLater()
+        public void AfterQuest7AClickOnLitterRemovesItPays20CoinsOnceItStaysAwayOnTheNextStartAndGrowsBackThreeHoursLater()
         {
-            StartHome(); // a fresh save, and fewer litter objects on the map than the five that may lie about
+            StartHome();
             Assert.Equal(new[] { 0, 0 }, new[] { "Leaf", "Stick" }.Select(State));
             Click("Leaf");
             Assert.Equal(0, State("Leaf"));
@@ -182,7 +182,7 @@ namespace Game.Tests
             Assert.Contains(SoundService.Instance.GetComponents<AudioSource>(), s => s.clip.name == "GarbageRemove");
             Assert.Equal(20, Resources.Gold.Value);
             Assert.Equal(1, State("Leaf"));
-            Assert.Contains("\"RemovedGargabe\":[true,false]", Saved());
+            Assert.Contains("\"RemovedGargabe\":[true,false,false,false,false]", Saved());
             Frames(2);
             Assert.NotNull(Find("Coin Icon(Clone)"));
             Click("Leaf"); // while the coins fly
@@ -192,11 +192,13 @@ namespace Game.Tests
             Seconds(1f);
             Assert.Equal(20, Resources.Gold.Value);
             Assert.Equal("20", Find("Coins").GetComponent<TMP_Text>().text);
+            LoadHome(); // four of the five lie about, as many as may: the removed one stays away
+            Assert.Equal(1, State("Leaf"));
 
             Resources.Garbage.Value = new GarbageAppearance(Resources.Garbage.Value.ChargedTime.AddHours(-3));
             LoadHome();
             Assert.Equal(new[] { 0, 0 }, new[] { "Leaf", "Stick" }.Select(State));
-            Assert.Equal(new[] { false, false }, PersistentStorage.data.RemovedGargabe);
+            Assert.Equal(new[] { false, false, false, false, false }, PersistentStorage.data.RemovedGargabe);
         }
 
         [Fact]
@@ -204,11 +206,9 @@ namespace Game.Tests
         {
             StartHome(data =>
             {
-                data.RemovedGargabe.AddRange(Enumerable.Repeat(true, 7));
+                data.RemovedGargabe.AddRange(Enumerable.Repeat(true, 5));
                 data.Resources.Garbage.Value = new GarbageAppearance(DateTime.UtcNow.AddHours(15));
             });
-            for (int i = 0; i < 5; i++)
-                AddMapObject("Leaf " + i, MapObjectEnum.Leaf);
             var map = Object.FindObjectOfType<MapController>();
             foreach (var (hoursLeft, lying) in new[] { (15.0, 0), (11.0, 1), (7.5, 2), (4.5, 3), (1.0, 4), (-1.0, 5), (-30.0, 5) })
             {
