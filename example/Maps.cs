@@ -193,13 +193,16 @@ namespace Example
 
         private static void Saw(Transform parent, float x, float radius)
         {
-            Trigger(parent, "Saw", x, radius, radius).AddComponent<KillOnCollision>();
+            var go = Trigger(parent, "Saw", x, radius, radius);
+            go.tag = "Trap";
+            go.AddComponent<KillOnCollision>();
         }
 
-        /// <summary>A bee flying up and down the given distance from its base; touching it kills.</summary>
+        /// <summary>A bee flying up and down the given distance from its base; touching it kills. Traps are tagged "Trap", as the game's levels tag them.</summary>
         private static void Patrol(Transform parent, float x, float y, float distance)
         {
             var go = Child(parent, "Patrol", x, y);
+            go.tag = "Trap";
             var bee = Trigger(go.transform, "Bee", 0, 0, 0.4f);
             bee.AddComponent<KillOnCollision>();
             Child(bee.transform, "Sprite", 0, 0);

@@ -47,6 +47,8 @@ public partial class SceneController : MonoBehaviour
 
     private static bool ghostFinished;
 
+    private static string ghostMap;
+
     private int frameCounter = 0;
 
     private GameplaySettings currentSettings;
@@ -123,8 +125,9 @@ public partial class SceneController : MonoBehaviour
     void Loose()
     {
         LooseLevel?.Invoke();
-        // Restart resets the timer to its full base time before the loss dialog and boosters open.
+        // Restart followed by Stop refills the timer and keeps it stopped behind the loss dialog.
         _timer.Restart();
+        _timer.Stop();
         UI.TimeOut.gameObject.SetActive(false);
         UI.Looser.gameObject.SetActive(true);
         UI.Looser.SetHeader(PersistentStorage.data.Level);
@@ -206,6 +209,7 @@ public partial class SceneController : MonoBehaviour
             // Adds one full base time; for example, 60 s left 0 s after time-out becomes 60 s.
             _timer.AddTime(_timer._timer._baseTime);
             _timer.Resume();
+            UI.Arcade.TimerContainer.SetActive(true);
             SetTimeScale(0.9f);
             SetEnemyesState(EnemyState.Action);
             player.Pause = false;
@@ -222,6 +226,7 @@ public partial class SceneController : MonoBehaviour
             UI.TimeOut.gameObject.SetActive(false);
             _timer.AddTime(_timer._timer._baseTime);
             _timer.Resume();
+            UI.Arcade.TimerContainer.SetActive(true);
             SetTimeScale(0.9f);
             SetEnemyesState(EnemyState.Action);
             player.Pause = false;
@@ -414,6 +419,7 @@ public partial class SceneController : MonoBehaviour
         else
         {
             MovePlayerTo(checkpoint.transform.position, LookDirectionEnum.Right);
+            cameraScript.FadeTo(0);
         }
     }
 
@@ -490,7 +496,6 @@ public partial class SceneController : MonoBehaviour
         if (ghostPath == null || !ghostFinished || ghostPath.Count > player.stateHistory.Count) SaveHistory();
         ghostFinished = true;
         PersistentStorage.Save();
-        heatmap.OnFinish();
         player.OnComplete.Invoke();
         player.gameObject.SetActive(false);
         player.controllerDirection = Vector2.zero;
@@ -498,6 +503,8 @@ public partial class SceneController : MonoBehaviour
         UnloadMapFromCache();
         // Real time is used so this wait does not depend on Time.timeScale.
         yield return new WaitForSecondsRealtime(1);
+        // Written after the nut handlers have run, so the nut point is in this map's record.
+        heatmap.OnFinish();
         CompleteLevel();
         Analytics.CustomEvent("ShowCompleteDialog");
 
@@ -635,6 +642,14 @@ public partial class SceneController : MonoBehaviour
         SetTimeScale(0.9f);
        
         frameCounter = 1;
+        // A map's ghost replays only runs recorded on that map.
+        if (ghostMap != mapsIterator.Current.name)
+        {
+            ghostPath = null;
+            ghostFinished = false;
+            ghostMap = mapsIterator.Current.name;
+            ghost.gameObject.SetActive(false);
+        }
 
         // Finds enemies in every loaded scene; they stay idle until the first touch.
         enemy = FindObjectsOfType<BaseEnemy>().ToList();
