@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Game.UI.Views.Boosters;
+using Assets.Scripts.Game.UI.Views.Store.Boosters;
 using Assets.Scripts.Game.UI.Views.Store;
 using Example;
 using RaceForNuts;
@@ -106,6 +107,12 @@ namespace Game.Tests
             Seconds(1.5f);
         }
 
+        /// <summary>The heat map file written for the map.</summary>
+        private string HeatMap(string map)
+        {
+            return System.IO.File.ReadAllText(System.IO.Path.Combine(DataPath, "Heatmaps", map + ".json"));
+        }
+
         private static bool Active(Component view)
         {
             return view.gameObject.activeInHierarchy;
@@ -179,11 +186,17 @@ namespace Game.Tests
         public void NextLevelLoadsTheNextMapWithItsOwnTimeSpendingALifeUnlessTutorial(int levelBeforeNext, int livesAfter)
         {
             StartLevel(1);
+            PersistentStorage.data.SetBoostersCount(BoosterType.TRAP_DISABLE, 2);
             var finished = new List<LevelFinishedEvent>();
             var unsubscribe = GlobalEventBus.Subscribe<LevelFinishedEvent>(e => finished.Add(e));
+            // The trap booster freezes the map's trap at the first touch.
+            Click("Trap");
             StartPlay();
+            Assert.False(MapObjects("Bee")[0].GetComponent<Collider2D>().enabled);
             Complete(0);
             unsubscribe();
+            // The heat map of the finished map holds its nut point.
+            Assert.Matches("\"e\":\\[(\\d+,){4}1,", HeatMap("Map1"));
             // A tutorial level gives no time coins and gives the life back.
             Assert.Equal(10 + 10, finished.Single().CoinsEarned);
             Assert.True(finished.Single().HealthReturned);
@@ -202,6 +215,13 @@ namespace Game.Tests
             Assert.Equal("0/4", level.coins.label.text);
             Approx.Equal(new Vector3(2, 0.5f), Player.transform.position, 0.05f);
             Assert.True(Player.gameObject.activeSelf && Player.Pause);
+            // The first map's run is no ghost here; the second map finds its own trap and writes its own heat map.
+            Assert.False(level.ghost.gameObject.activeSelf);
+            Click("Trap");
+            StartPlay();
+            Assert.False(MapObjects("Saw")[0].GetComponent<Collider2D>().enabled);
+            Complete();
+            Assert.Matches("\"e\":\\[(\\d+,){4}1,", HeatMap("Map2"));
         }
 
         [Fact]
@@ -246,6 +266,7 @@ namespace Game.Tests
             Seconds(4.2f);
             Assert.Equal(number == 1 ? 5 : 3, Lives);
             Assert.InRange(Player.transform.position.x, checkpoint - 0.2f, checkpoint + 0.2f);
+            Assert.Equal(0f, level.cameraScript.Fade);
         }
 
         [Fact]
@@ -303,6 +324,9 @@ namespace Game.Tests
             Assert.True(Active(level.UI.Looser));
             Assert.Equal("Level 5", level.UI.Looser.Header.text);
             Assert.Contains(Object.FindObjectsOfType<BoostersUIView>(), view => view.transform.parent.GetComponent<DialogsLayer>() != null);
+            // The timer stays stopped behind the loss view.
+            Seconds(1);
+            Assert.Equal(45f, level._timer.timeLeft);
 
             Click("Retry");
             var energy = Object.FindObjectOfType<HealthUIView>();
@@ -353,6 +377,7 @@ namespace Game.Tests
             Assert.False(Active(level.UI.TimeOut));
             Assert.Equal(200 - Config.GameTimePrice, Resources.Gold.Value);
             Assert.Equal(0.9f, Time.timeScale);
+            Assert.True(level.UI.Arcade.TimerContainer.activeSelf);
             Seconds(1);
             Assert.InRange(level._timer.timeLeft, 43f, 44.5f);
 
@@ -360,6 +385,7 @@ namespace Game.Tests
             Seconds(1);
             Click("Pay Life");
             Assert.False(Active(level.UI.TimeOut));
+            Assert.True(level.UI.Arcade.TimerContainer.activeSelf);
             Assert.Equal(4, Lives);
             Assert.InRange(level._timer.timeLeft, 44f, 45f);
 
