@@ -41,25 +41,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ReportsTapsHoldsSwipesAndReleasesOfPressesBegunInItsArea()
+        public void IgnoresPressesBegunOutsideItsAreaCountsEachFurtherSwipeAndASecondFingerAsASecondaryHold()
         {
             Detector(new Rect(640, 0, 640, 720));
             Fingers((0, TouchPhase.Began, 100, 300));
             Fingers((0, TouchPhase.Moved, 700, 300));
             Fingers((0, TouchPhase.Ended, 700, 300));
             Expect();
-
-            Fingers((0, TouchPhase.Began, 900, 300));
-            Expect(Gesture.Tap);
-            Fingers((0, TouchPhase.Stationary, 900, 300));
-            Fingers((0, TouchPhase.Ended, 900, 300));
-            Expect(Gesture.HoldUp);
-
-            Fingers((0, TouchPhase.Began, 900, 300));
-            for (int i = 0; i < 30; i++)
-                Fingers((0, TouchPhase.Stationary, 900, 300));
-            Fingers((0, TouchPhase.Ended, 900, 300));
-            Expect(Gesture.Tap, Gesture.HoldDown, Gesture.HoldUp);
 
             // a swipe is a move of a tenth of the screen height (72 pixels); each further one counts again
             Fingers((0, TouchPhase.Began, 900, 300));

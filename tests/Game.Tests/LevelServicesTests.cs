@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using Assets.Scripts.Base.Services.Http;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.UI.Views.Store.Boosters;
 using Assets.Scripts.GameV2.Objects.Enemy;
@@ -155,6 +152,8 @@ namespace Game.Tests
             }).GetComponent<CoinScript>();
             GameObject trap = null, freeze = null;
             CoinsSpawner spawner = null;
+            foreach (var mapTrap in GameObject.FindGameObjectsWithTag("Trap"))
+                mapTrap.tag = "Untagged"; // the booster picks a trap at random: here, the one built below
             Engine.Build(() =>
             {
                 trap = Box("Saw", new Vector2(20, 1), Vector2.one, true);
@@ -332,53 +331,6 @@ namespace Game.Tests
             spawner.SpawnAll();
             Frames(1);
             Assert.Equal(points.Select(t => t.position).OrderBy(p => p.x), coins().OrderBy(p => p.x));
-        }
-
-        [Fact]
-        public void ErrorsLogKeepsTheErrorsSinceTheStartAndSendsThemToTheServer()
-        {
-            Engine.RegisterScene("Start", () => { });
-            SceneManager.LoadScene("Start");
-            Frames(1);
-            Debug.Log("an ordinary line");
-            Debug.LogError("the map is broken");
-            Debug.LogException(new InvalidOperationException("no nut"));
-            var log = ErrorsLog.GetLog();
-            Assert.Contains("the map is broken", log);
-            Assert.Contains("InvalidOperationException: no nut", log);
-            Assert.DoesNotContain("an ordinary line", log);
-
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            var server = Config.ServerApiUrl;
-            using (var listener = new HttpListener())
-            {
-                listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                listener.Start();
-                try
-                {
-                    Config.ServerApiUrl = "http://127.0.0.1:" + port + "/api/";
-                    var received = listener.GetContextAsync();
-                    // Through the debug console: its tap sequence opens it, "Send Log" sends.
-                    foreach (var p in new[] { (0, 1), (0, 1), (1, 0), (1, 0), (1, 1), (0, 1), (1, 0), (0, 0) })
-                        Tap(100 + p.Item1 * 1080, 100 + p.Item2 * 520);
-                    GUILayout.Click("Send Log");
-                    Frames(1);
-                    GUILayout.Click("Close");
-                    Frames(1);
-                    Assert.True(received.Wait(5000));
-                    var request = received.Result.Request;
-                    Assert.Equal("/api/errors.php", request.Url.AbsolutePath);
-                    Assert.Equal(log, request.QueryString["data"]);
-                    received.Result.Response.Close();
-                }
-                finally
-                {
-                    Config.ServerApiUrl = server;
-                }
-            }
         }
     }
 }

@@ -196,7 +196,10 @@ namespace Game.Tests
             Click("Settings");
             Assert.Null(Find("Music Off"));
             Click("Music");
+            var stopRun = SoundService.Instance.PlayLoop(SimpleAudio.GetClip(ClipType.Run), 0f, 1f, AudioLayer.Player);
             Click("Effects");
+            Assert.True(SoundService.Instance.GetComponent<AudioSource>().mute); // a playing effect goes quiet
+            stopRun();
             Assert.NotNull(Find("Music Off"));
             Assert.NotNull(Find("Effects Off"));
             Assert.False(SoundService.Instance.MusicState);

@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Assets.Plugins.LocalNotifications;
 using Assets.Scripts.Base.Services.Bigstat;
+using Assets.Scripts.Base.Services.Http;
 using DevToDev;
 using Example;
 using RaceForNuts;
@@ -135,7 +136,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheDebugConsoleOpensOnItsCornerTapsAndItsSendLogSendsTheErrorsToTheGameServer()
+        public void TheErrorsLogKeepsTheErrorsAndTheDebugConsolesSendLogSendsThemToTheGameServer()
         {
             using (var server = new Loopback(path => new byte[0]))
             {
@@ -143,7 +144,12 @@ namespace Game.Tests
                 Scenes.Register();
                 SceneManager.LoadScene(Scenes.First);
                 Frames(1);
+                UnityEngine.Debug.Log("an ordinary line");
                 UnityEngine.Debug.LogError("broken");
+                UnityEngine.Debug.LogException(new InvalidOperationException("no nut"));
+                var log = ErrorsLog.GetLog(); // the errors since the start, and nothing else
+                Assert.Contains("InvalidOperationException: no nut", log);
+                Assert.DoesNotContain("an ordinary line", log);
                 // Top left, top left, bottom right, bottom right, top right, top left, bottom right, bottom left.
                 foreach (var corner in new[] { 0, 0, 3, 3, 1, 0, 3, 2 })
                 {

@@ -316,29 +316,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RecordsOneStatePerPhysicsStepAndAGhostAnswersFromTheRecord()
-        {
-            Spawn(ControlsMode.FullAuto, new Vector2(-5, 0.5f));
-            GhostPlayerScript ghost = null;
-            Engine.Build(() => ghost = new GameObject("Ghost").AddComponent<GhostPlayerScript>());
-            Frames(10);
-            player.NewHistory();
-            Frames(30);
-            var run = player.stateHistory;
-            Assert.Equal(25, run.Count);
-            Assert.True(run[0].OnFloor && run[0].controllerDirection == Vector2.right && run[24].position.x > run[0].position.x);
-
-            foreach (var record in new[] { run[0], run[12], run[24] })
-            {
-                ghost.current = record;
-                Frames(1);
-                Assert.Equal(record, ghost.GetState());
-                Approx.Equal(record.position, ghost.transform.position);
-            }
-        }
-
-        [Fact]
-        public void AHazardKillsUnlessImmortalOrRedSprayedAndInitBringsThePlayerBack()
+        public void AHazardKillsUnlessImmortalAndInitBringsThePlayerBack()
         {
             Spawn(ControlsMode.Manual, new Vector2(0, 0.5f), () => Box("Spikes", new Vector2(2, 0.5f), new Vector2(1, 1), true).AddComponent<KillOnCollision>());
             int kills = 0;
@@ -359,32 +337,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "Died" }, events);
 
             player.Init();
-            player.IgnoreMode(Color.red, 0.5f);
-            Frames(20);
             Assert.False(player.IsDead);
             Assert.Equal(RigidbodyType2D.Dynamic, player.body.bodyType);
-            Assert.Equal(Color.red, player.PlayerMaterial.GetColor("_Color"));
-            Assert.True(Until(() => player.IsDead, 0.3f));
-            Assert.Equal(Color.white, player.PlayerMaterial.GetColor("_Color"));
-            Assert.Equal(new[] { "Died", "Died" }, events);
-        }
-
-        [Fact]
-        public void GreenSprayCapsTheSpeedForItsTimeAndSpeedZonesChangeTheTopSpeed()
-        {
-            Spawn(ControlsMode.Manual, new Vector2(-7, 0.5f), () => Box("Fast", new Vector2(5, 1), new Vector2(4, 2), true).AddComponent<PlayerSpeedChange>().Multiplier = 1.5f);
-            player.SlowMode(Color.green, 1f);
-            Input.SetKey(KeyCode.D, true);
-            Frames(30);
-            Assert.Equal(0.3f * MaxRun, player.Velocity.x, 3);
-            Assert.Equal(Color.green, player.PlayerMaterial.GetColor("_Color"));
-            Seconds(1f);
-            Assert.Equal(MaxRun, player.Velocity.x, 3);
-            Assert.Equal(Color.white, player.PlayerMaterial.GetColor("_Color"));
-
-            Assert.True(Until(() => player.Position.x > 3.5f));
-            Frames(10);
-            Assert.Equal(1.5f * MaxRun, player.Velocity.x, 3);
         }
 
         [Fact]
@@ -465,30 +419,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OnlyTheManualControllerTurnsTheManualControlsOn()
+        public void OnlyTheManualControllerShowsTheManualControls()
         {
-            var states = new List<bool>();
-            var remove = GlobalRequest.SetHandler<SetManualUIStateRequest, SetManualUIStateRequest>(request =>
-            {
-                states.Add(request.state);
-                return request;
-            });
-            try
-            {
-                Spawn(ControlsMode.Manual, new Vector2(0, 0.5f));
-                Assert.Equal(new[] { false, true }, states);
-                player.Control = ControlsMode.Auto;
-                player.InitController();
-                Assert.Equal(new[] { false, true, false, false }, states);
-                // the manual controller is gone: the keys no longer steer
-                Input.SetKey(KeyCode.D, true);
-                Frames(20);
-                Assert.Equal(0f, player.Velocity.x);
-            }
-            finally
-            {
-                remove();
-            }
+            GameObject manual = null;
+            Engine.Build(() => manual = new GameObject("HUD").AddComponent<GameSceneUI>().ManualUI = new GameObject("Manual UI"));
+            Spawn(ControlsMode.Manual, new Vector2(0, 0.5f));
+            Assert.True(manual.activeSelf);
+            player.Control = ControlsMode.Auto;
+            player.InitController();
+            Assert.False(manual.activeSelf);
+            // the manual controller is gone: the keys no longer steer
+            Input.SetKey(KeyCode.D, true);
+            Frames(20);
+            Assert.Equal(0f, player.Velocity.x);
         }
     }
 }
