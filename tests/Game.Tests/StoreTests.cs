@@ -61,7 +61,7 @@ namespace Game.Tests
             StartHome();
 
             Click("Boosters Shop");
-            Assert.Same(BoostersStore.Instance, Find("Store/Booster Packs").GetComponent<BoostersStore>()); // the game's one booster store
+            Assert.Same(BoostersStore.Instance, Assert.Single(UnityEngine.Object.FindObjectsOfType<BoostersStore>())); // the game's one booster store, the tab
             Assert.Equal("+", Text("Store/Booster Packs/Gold Pack/Count"));
             Assert.Equal("OutOfStock", Find("Store/Booster Packs/Gold Pack/Mark").GetComponent<Image>().sprite.name);
             Assert.Null(GameObject.Find("Store/Coin Packs"));
