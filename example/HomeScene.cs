@@ -411,9 +411,12 @@ namespace Example
             var store = go.AddComponent<BoostersStore>();
             store.BoostersDatas = new List<BoosterData>
             {
-                new BoosterData { name = "Gold", type = BoosterType.GOLD_ENABLE, Price = 300, Icon = Resources.Load<Sprite>("Boosters/Gold") },
-                new BoosterData { name = "Trap", type = BoosterType.TRAP_DISABLE, Price = 300, Icon = Resources.Load<Sprite>("Boosters/Trap") },
-                new BoosterData { name = "Armor", type = BoosterType.ARMOR_ENABLE, Price = 300, Icon = Resources.Load<Sprite>("Boosters/Armor") },
+                new BoosterData { name = "Gold", type = BoosterType.GOLD_ENABLE, Price = 300, Icon = Resources.Load<Sprite>("Boosters/Gold"),
+                    iconInStore = Resources.Load<Sprite>("Boosters/Gold In Store"), localizeBoosterDescriptionTag = "@Booster.Gold.Description" },
+                new BoosterData { name = "Trap", type = BoosterType.TRAP_DISABLE, Price = 300, Icon = Resources.Load<Sprite>("Boosters/Trap"),
+                    iconInStore = Resources.Load<Sprite>("Boosters/Trap In Store"), localizeBoosterDescriptionTag = "@Booster.Trap.Description" },
+                new BoosterData { name = "Armor", type = BoosterType.ARMOR_ENABLE, Price = 300, Icon = Resources.Load<Sprite>("Boosters/Armor"),
+                    iconInStore = Resources.Load<Sprite>("Boosters/Armor In Store"), localizeBoosterDescriptionTag = "@Booster.Armor.Description" },
             };
             return store;
         }

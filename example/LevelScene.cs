@@ -178,6 +178,10 @@ namespace Example
             controller.heatmap = heatmap;
             controller.startAnimator = startMarker;
             controller.DebugButton = debugButton;
+            // The control modes show with the debug button, in developer mode.
+            Button(debugButton.transform, "Auto Run Mode").onClick.AddListener(controller.SetAutoRunMode);
+            Button(debugButton.transform, "Classic Mode").onClick.AddListener(controller.SetClassicMode);
+            Button(debugButton.transform, "Hold Mode").onClick.AddListener(controller.SetHoldMode);
             controller.LevelLoaded = new UnityEvent();
             controller.LevelReloaded = new UnityEvent();
             controller.LevelStarted = new UnityEvent();

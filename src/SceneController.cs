@@ -495,8 +495,9 @@ public partial class SceneController : MonoBehaviour
         // when the new run is shorter.
         if (ghostPath == null || !ghostFinished || ghostPath.Count > player.stateHistory.Count) SaveHistory();
         ghostFinished = true;
-        // The tutorial is its tutorial levels: the first level past them completes it.
-        if (!IsTutorialLevel) PersistentStorage.data.TutorialStep = PersistentStorage.TutorialStep.Complete;
+        // The tutorial is its tutorial levels: the first level past them completes it. addLife was read before the
+        // finish raised the level.
+        if (!addLife) PersistentStorage.data.TutorialStep = PersistentStorage.TutorialStep.Complete;
         PersistentStorage.Save();
         player.OnComplete.Invoke();
         player.gameObject.SetActive(false);

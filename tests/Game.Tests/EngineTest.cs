@@ -25,6 +25,10 @@ namespace Game.Tests
         protected EngineTest()
         {
             Engine.Reset();
+            // The game's services stay on UnityEvents' static events for the life of the process: each test starts without them.
+            foreach (var field in typeof(UnityEvents).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    field.SetValue(null, null);
             // No test reaches the game's outside addresses (its server, the bundle address, BigStat): they go to a closed port on
             // this machine, where the request fails as offline; a test that needs a server points them at a listener it starts.
             Config.ServerApiUrl = "http://127.0.0.1:9/api/";

@@ -182,7 +182,7 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(2, 5)]
+        [InlineData(4, 5)]
         [InlineData(5, 4)]
         public void NextLevelLoadsTheNextMapWithItsOwnTimeSpendingALifeUnlessTutorial(int levelBeforeNext, int livesAfter)
         {
@@ -194,6 +194,9 @@ namespace Game.Tests
             Click("Trap");
             StartPlay();
             Assert.False(MapObjects("Bee")[0].GetComponent<Collider2D>().enabled);
+            var trap = level.UI.Boosters.BoostersSelectors.Single(selector => selector.bType == BoosterType.TRAP_DISABLE);
+            Assert.Equal("1", trap.countText.text); // the panel shows the count left, the used booster unmarked
+            Assert.False(trap.selectedIcon.activeSelf);
             Complete(0);
             unsubscribe();
             // The heat map of the finished map holds its nut point.
@@ -224,6 +227,37 @@ namespace Game.Tests
             Assert.False(MapObjects("Saw")[0].GetComponent<Collider2D>().enabled);
             Complete();
             Assert.Matches("\"e\":\\[(\\d+,){4}1,", HeatMap("Map2"));
+            // The last tutorial level leaves the tutorial as it is; the first level past it completes it.
+            Assert.Equal(levelBeforeNext == 4 ? PersistentStorage.TutorialStep.None : PersistentStorage.TutorialStep.Complete, PersistentStorage.data.TutorialStep);
+        }
+
+        [Fact]
+        public void InDeveloperModeTheModeButtonsSwitchTheControlsAndARespawnInAutoRunShowsTheBoosters()
+        {
+            Save(5, 5);
+            SceneManager.LoadScene(Scenes.First);
+            Frames(1);
+            Debuging.DebugConsole.DeveloperMode = true; // as the debug console's corner taps on the start menu turn it on
+            StartLevel(5);
+            Click("Auto Run Mode");
+            // A swipe to the right is the first touch: the squirrel runs on by itself.
+            foreach (var (phase, x) in new[] { (TouchPhase.Began, 400f), (TouchPhase.Moved, 800f), (TouchPhase.Ended, 800f) })
+            {
+                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(x, 360), phase = phase });
+                Frames(1);
+            }
+            Input.SetTouches();
+            Seconds(0.5f);
+            Assert.InRange(Player.transform.position.x, 5f, 10f);
+            PutPlayerOn("CheckPoint");
+            Click("Settings");
+            Click("Restart");
+            Seconds(3);
+            Assert.True(Player.Pause && level.UI.Boosters.GetComponent<Animator>().GetBool("Show"));
+            Click("Hold Mode");
+            Assert.IsType<PlayerControllerTapRun>(Player.controller);
+            Click("Classic Mode");
+            Assert.IsType<PlayerControllerManual>(Player.controller);
         }
 
         [Fact]

@@ -318,17 +318,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTextureButtonsTheBoosterStoreButtonAndTheNotificationsToggleDoTheirJobs()
+        public void TheTextureButtonsAndTheNotificationsToggleDoTheirJobs()
         {
             Load(HomeScene.Name);
             Click("Texture Up");
             Click("Texture Down");
             Click("Texture Down");
             Assert.Equal(1, QualitySettings.masterTextureLimit);
-            Click("Play");
-            Click("Buy Boosters");
-            Assert.Null(Find("Boosters"));
-            Assert.NotNull(Find("Booster Purchase"));
             Click("Settings");
             Click("Notifications");
             var off = !NotificationsManager.IsActive.Value && !PersistentStorage.data.NotificationState;

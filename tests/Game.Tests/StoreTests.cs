@@ -130,16 +130,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABoosterBoughtFromTheMainMenuTakesThePriceRaisesTheSavedCountAndClosesTheStore()
+        public void ABoosterBoughtInTheBoosterStoreOfTheChoiceTakesThePriceRaisesTheSavedCountAndClosesItsPurchase()
         {
             StartHome();
             Gold.Value = 1000;
-            var menu = UIController.Instance.MainMenu;
-            menu.OpenBoosters();
-            Click("Boosters/Trap Booster"); // none left: "+" opens its purchase
-            menu.OpenBoostersStore(); // closes the choice before the purchase
+            Click("Main Menu/Footer/Play");
+            Click("Buy Boosters"); // the store's boosters tab, in place of the choice
             Assert.Null(GameObject.Find("Boosters"));
-            Assert.Equal("Trap", Text("Booster Purchase/Booster Name"));
+            Click("Store/Booster Packs/Trap Pack"); // none left: "+" opens its purchase
+            Assert.Equal(("Trap", "300"), (Text("Booster Purchase/Booster Name"), Text("Booster Purchase/Booster Price")));
 
             Click("Booster Purchase/Buy Booster");
             Assert.Equal(700, Gold.Value);
@@ -147,8 +146,7 @@ namespace Game.Tests
             PersistentStorage.Load();
             Assert.Equal(1, PersistentStorage.data.GetBoostersCount(BoosterType.TRAP_DISABLE));
             Assert.Null(GameObject.Find("Booster Purchase"));
-            menu.OpenBoosters();
-            Assert.Equal("1", Text("Boosters/Trap Booster/Count"));
+            Assert.Equal("1", Text("Store/Booster Packs/Trap Pack/Count"));
         }
 
         [Fact]

@@ -180,6 +180,11 @@ namespace UnityEngine
                 foreach (var go in roots)
                     Dump(writer, go, 1);
             }
+            // The immediate-mode GUI drawn over the scenes in the last frame.
+            if (GUILayout.Drawn.Length > 0)
+                writer.WriteLine("[GUI]");
+            foreach (var item in GUILayout.Drawn)
+                writer.WriteLine("  " + item);
         }
 
         private static void Dump(TextWriter writer, GameObject go, int depth)

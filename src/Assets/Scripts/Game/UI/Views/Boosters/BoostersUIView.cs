@@ -26,12 +26,15 @@ namespace Assets.Scripts.Game.UI.Views.Boosters
             }
 
             BoostersManager.Instance.boostersUiView = this;
+            // A view that is never shown, like the level's panel, follows the counts and choices too.
+            DisposeActions.SafeInvoke();
+            DisposeActions = GlobalEventBus.Subscribe<BoostersUpdated>(e => UpdateBoostersUIViews());
 
             UpdateBoostersUIViews();
         }
 
         /// <summary>
-        /// Releases the event-bus subscriptions collected by Show.
+        /// Releases the event-bus subscription of Start or Show.
         /// </summary>
         public void OnDestroy() => DisposeActions.SafeInvoke();
 

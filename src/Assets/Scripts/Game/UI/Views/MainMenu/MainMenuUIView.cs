@@ -285,7 +285,7 @@ namespace Assets.Scripts.Game.UI.Views.MainMenu
         
         public void OpenBoostersStore()
         {
-            Dialogs.Show<BoostersStoreUIView>().Show();
+            OpenShop(true);
             Dialogs.Close(_boostersUiView);
         }
         public void ToggleZoomLimits()
