@@ -79,10 +79,17 @@ public abstract class PlayerController : System.IDisposable
 public class PlayerControllerManual : PlayerController
 {
     /// <summary>
-    /// Converts between centimetres and the dpi units used in the screen maths. Screen.dpi can be 0
-    /// on some devices, which makes these sizes infinite or NaN.
+    /// Converts between centimetres and the dpi units used in the screen maths.
     /// </summary>
     private const float CM = 0.39f;
+
+    /// <summary>
+    /// Screen.dpi, or 160 where the device reports 0, which would make the sizes infinite or NaN.
+    /// </summary>
+    float Dpi
+    {
+        get { return Screen.dpi > 0 ? Screen.dpi : 160f; }
+    }
 
     private GestureDetector gestures;
 
@@ -141,7 +148,7 @@ public class PlayerControllerManual : PlayerController
     {
         get
         {
-            return new Vector2(Screen.width, Screen.height) / Screen.dpi / CM;
+            return new Vector2(Screen.width, Screen.height) / Dpi / CM;
         }
     }
 
@@ -152,12 +159,12 @@ public class PlayerControllerManual : PlayerController
 
     Vector2 ToScreen(Vector2 cm)
     {
-        return cm * CM * Screen.dpi;
+        return cm * CM * Dpi;
     }
 
     Vector2 ScreenToCm(Vector2 screen)
     {
-        return screen / (CM * Screen.dpi);
+        return screen / (CM * Dpi);
     }
 
     bool HasTouchAt(Rect screenRect)

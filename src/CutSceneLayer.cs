@@ -37,8 +37,8 @@ public class CutSceneLayer : MonoBehaviour, IPointerClickHandler
 	}
 
 	/// <summary>
-	/// Without a prefab the existing child actor is reused and gains new Completed handlers on
-	/// every call; a prefab instance is destroyed once it completes.
+	/// Without a prefab the existing child actor is reused, and its Completed handlers of this call
+	/// remove themselves once it completes; a prefab instance is destroyed once it completes.
 	/// </summary>
 	public void ShowDialog(CutSceneStage[] messages, Action OnComplete, CutSceneActorScript cutScenePrefab)
 	{
@@ -48,8 +48,11 @@ public class CutSceneLayer : MonoBehaviour, IPointerClickHandler
 		{
 			actor = Instantiate(cutScenePrefab, transform, false);
 		}
-		actor.Completed += OnComplete.MakeCallOnce();
-		actor.Completed += () => HasActiveScene = false;
+		var onComplete = OnComplete.MakeCallOnce();
+		Action completed = null;
+		completed = () => { HasActiveScene = false; actor.Completed -= onComplete; actor.Completed -= completed; };
+		actor.Completed += onComplete;
+		actor.Completed += completed;
 		if (cutScenePrefab) actor.Completed += () => Destroy(actor.gameObject);
 		actor.Show(messages);
 	}

@@ -109,10 +109,12 @@ public class PlayerScript : BasePlayerScript
         // runs out and puts the multiplier back to 1. Example: with a floor maximum of 10 the
         // player reaches at most 3.
         speedMultiplier = 0.3f;
+        slowMode = true;
         StartCoroutine(
             ChangePlayerColor(color, time, () =>
             {
                 speedMultiplier = 1f;
+                slowMode = false;
             })
         );
     }
@@ -129,9 +131,11 @@ public class PlayerScript : BasePlayerScript
         // While undead is true, Kill returns before doing anything, so the player survives hazards
         // for timeSec seconds.
         undead = true;
+        ignoreMOde = true;
         StartCoroutine(ChangePlayerColor(color, timeSec, () =>
         {
             undead = false;
+            ignoreMOde = false;
         }));
     }
 
@@ -276,9 +280,10 @@ public class PlayerScript : BasePlayerScript
                 return;
             
             slowMode = false;
+            speedMultiplier = 1f;
             undead = false;
             // Stopping all coroutines cancels any slow or ignore phase without running its
-            // callback. That is why the flags and tint are reset by hand just before and after.
+            // callback. That is why the flags, speed and tint are reset by hand just before and after.
             StopAllCoroutines();
             PlayerMaterial.SetColor("_Color", Color.white);
             // This check sits after the reset, so repeated kills while dead still clear the tint
@@ -308,7 +313,7 @@ public class PlayerScript : BasePlayerScript
 
     IEnumerator FlashDelay(PlayerViewScript playerViewScript)
     {
-        CR_running = false;
+        CR_running = true;
         bool isVisible = false;
         int flashingCount = 0;
         var renderers = playerViewScript.GetComponentsInChildren<Renderer>(true);
@@ -716,7 +721,7 @@ public class PlayerScript : BasePlayerScript
         Debug.DrawLine(position + a, position + d);
         Debug.DrawLine(position + d, position + c);
         Debug.DrawLine(position + a, position + b);
-        Debug.DrawLine(position + d, position + c);
+        Debug.DrawLine(position + b, position + c);
     }
     public void OnUse()
     {

@@ -604,7 +604,8 @@ public partial class SceneController : MonoBehaviour
     public void Exit()
     {
         
-        SendCompleteAnalytics(false);
+        // A completed level has already ended its progression as a success.
+        if (!UI.Complete.gameObject.activeSelf) SendCompleteAnalytics(false);
         
         // Only on level 2, leaving reloads the level instead of going home.
         if ((int)DataBase.instance.ResourcesData.Level == 2)

@@ -12,9 +12,8 @@ public class TimeControll : MonoBehaviour
     [ScriptMethod]
     public void Pause()
     {
-        // The scale is saved before zeroing, so calling Pause twice saves 0 and Resume then leaves
-        // time stopped.
-        prevTime = Time.timeScale;
+        // The scale is saved before zeroing; a second Pause keeps the scale saved by the first.
+        if (Time.timeScale > 0) prevTime = Time.timeScale;
         Time.timeScale = 0.0f;
     }
 

@@ -18,8 +18,9 @@ namespace VSripting
         {
             get
             {
-                // Target must not be null; every member below calls GetType on it and throws
-                // without a check.
+                // A reference with no target resolves to nothing.
+                if (Target == null)
+                    return false;
                 Type type = Target.GetType();
 
                 // Only public instance members can be found, since these lookups use the default
@@ -145,15 +146,16 @@ namespace VSripting
         [Serializable]
         public class Binding
         {
-            private PropertyRef From;
-            private PropertyRef To;
+            [SerializeField]
+            private PropertyRef From = new PropertyRef();
+            [SerializeField]
+            private PropertyRef To = new PropertyRef();
 
             public bool IsValid
             {
                 get
                 {
-                    // Both ends must resolve; a null Target on either end throws instead of
-                    // returning false.
+                    // Both ends must resolve.
                     return From.IsValid && To.IsValid;
                 }
             }

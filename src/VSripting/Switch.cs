@@ -51,12 +51,12 @@ namespace VSripting
                     }
                     break;
                 case Mode.PingPong:
-                    // PingPong only bounces on an exact hit of Count, e.g. 3 outputs: 2 -> 3 -> 1.
-                    // It does not reverse direction, so repeated Next calls keep bouncing off the
-                    // end.
+                    // PingPong only bounces on an exact hit of Count, e.g. 3 outputs: 2 -> 3 -> 1,
+                    // and a single output stays at 0. It does not reverse direction, so repeated
+                    // Next calls keep bouncing off the end.
                     if (current == Output.Count)
                     {
-                        current -= 2;
+                        current = Mathf.Max(current - 2, 0);
                     }
                     break;
                 default:
@@ -84,10 +84,10 @@ namespace VSripting
                     }
                     break;
                 case Mode.PingPong:
-                    // Mirror of Next: stepping below zero bounces to 1.
+                    // Mirror of Next: stepping below zero bounces to 1, or stays at 0 with a single output.
                     if (current == -1)
                     {
-                        current += 2;
+                        current = Mathf.Min(current + 2, Output.Count - 1);
                     }
                     break;
                 default:

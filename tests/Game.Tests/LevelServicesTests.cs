@@ -199,6 +199,11 @@ namespace Game.Tests
             Frames(3);
             Input.SetKey(KeyCode.D, false);
             Assert.Equal(new[] { 0, 1, 0 }, PersistentStorage.data.BoostersCount);
+            // On a map without a trap the trap booster is spent without effect.
+            trap.tag = "Untagged";
+            BoostersManager.Instance.SelectBooster(BoosterType.TRAP_DISABLE);
+            BoostersManager.Instance.ApplySelectedBoosters();
+            Assert.Equal(new[] { 0, 0, 0 }, PersistentStorage.data.BoostersCount);
         }
 
         [Fact]

@@ -146,6 +146,11 @@ namespace Game.Tests
                 new Touch { fingerId = 1, position = new Vector2(400, 300), phase = TouchPhase.Stationary });
             Frames(2);
             Assert.Equal(Vector2.zero, player.ControllerDirection);
+            // A device that reports no dpi steers as one of 160 dpi.
+            Screen.Set(1280, 720, 0);
+            Touch(TouchPhase.Stationary, 400, 300);
+            Frames(2);
+            Assert.Equal(Vector2.right, player.ControllerDirection);
         }
 
         [Fact]
@@ -208,6 +213,19 @@ namespace Game.Tests
             Assert.True(top <= MaxRun + 1e-4f && steepest <= RunAcc * Step + 1e-3f);
             Tap(1000, 300);
             Assert.Equal(0f, player.Velocity.y, 3);
+        }
+
+        [Fact]
+        public void ADeathEndsTheSlowPhase()
+        {
+            Spawn(ControlsMode.FullAuto, new Vector2(-5, 0.5f));
+            player.SlowMode(Color.green, 10f);
+            Frames(40);
+            Assert.Equal(MaxRun * 0.3f, player.Velocity.x, 3);
+            player.Kill();
+            player.Init();
+            Frames(40);
+            Assert.Equal(MaxRun, player.Velocity.x, 3);
         }
 
         [Fact]

@@ -42,6 +42,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PingPongWithASingleOutputStaysOnIt()
+        {
+            var router = new GameObject("Switch").AddComponent<Switch>();
+            router.mode = Switch.Mode.PingPong;
+            int calls = 0;
+            router.Output.Add(new UnityEvent());
+            router.Output[0].AddListener(() => calls++);
+            router.CallNext();
+            router.Call();
+            router.Prev();
+            router.Call();
+            Assert.Equal(3, calls);
+        }
+
+        [Fact]
+        public void TimeControllResumesTheScaleFromBeforeItsFirstPause()
+        {
+            var time = new GameObject("Time").AddComponent<TimeControll>();
+            Time.timeScale = 0.9f;
+            time.Pause();
+            time.Pause();
+            time.Resume();
+            Assert.Equal(0.9f, Time.timeScale);
+        }
+
+        [Fact]
         public void GeneratorSpawnsMovingCopiesUnderItsParentAndDestroysThemAll()
         {
             var prefab = Engine.Prefab(() =>
@@ -126,6 +152,7 @@ namespace Game.Tests
             Assert.True(speed.IsValid);
             Assert.True(position.IsValid);
             Assert.False(missing.IsValid);
+            Assert.False(new ScriptRoot.Binding().IsValid);
             Assert.Equal(10f, speed.GetValue<float>());
             Assert.Equal(new Vector3(1, 2, 3), position.GetValue());
             Assert.Null(missing.GetValue());

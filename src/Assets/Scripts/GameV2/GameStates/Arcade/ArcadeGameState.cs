@@ -27,6 +27,7 @@ namespace Assets.Scripts.GameV2.GameStates.Arcade
 
         public void Exit()
         {
+            _timer.OnTimeOver -= OnTimeOver;
         }
 
         public void Start()

@@ -43,6 +43,10 @@ namespace Assets.Scripts.Game.UI.Views.Store.Boosters
                 _trapToDeactivate = GameObject.Find(_trapName);
             }
 
+            // A map with no trap has nothing to freeze.
+            if (_trapToDeactivate == null)
+                return;
+
             MovePathEnemy movePath = _trapToDeactivate.GetComponent<MovePathEnemy>();
 
             if (movePath != null)
