@@ -93,6 +93,7 @@ public class PlayerScript : BasePlayerScript
             SetRunSound(false);
             SetWallSlideSound(false);
             isImmortal = false;
+            CR_running = false;
         };
     }
     
