@@ -15,6 +15,8 @@ public class AimsView : MonoBehaviour {
     public AimItem Nut;
     public List<AimItem> Mana;
     Action DisposeActions;
+    // Slots whose icon is still in flight, so a second pickup picks the next slot.
+    List<AimItem> manaFlying = new List<AimItem>();
 
     public GameObject manaAnimationPrefab;
     public GameObject nutAnimationPrefab;
@@ -46,8 +48,9 @@ public class AimsView : MonoBehaviour {
             Vector3 localTarget;
             // Mana fills the first inactive slot in list order; with every slot already active the
             // pickup gets no animation.
-            var manaItem = Mana.FirstOrDefault(m => !m.Active);
+            var manaItem = Mana.FirstOrDefault(m => !m.Active && !manaFlying.Contains(m));
             if(manaItem == null) return;
+            manaFlying.Add(manaItem);
             localTarget = manaItem.transform.position;
             var worldTarget = Camera.main.ScreenToWorldPoint(localTarget);
             var animation = GameObject.Instantiate(manaAnimationPrefab);
@@ -56,6 +59,7 @@ public class AimsView : MonoBehaviour {
                 position = worldTarget,
                 positionEasing = Easing.WithNoise(Easing.InOutQuad, (t) => Mathf.Sin(t * Mathf.PI * noiseFreq) * posNoiseScale)
             }, 1, Easing.InOutQuad)), () => {
+                manaFlying.Remove(manaItem);
                 manaItem.Active = true;
             });
         }

@@ -66,8 +66,9 @@ public class BezierFollower : MonoBehaviour
 		{
 			movableObject.transform.position = bezierCurve.GetPointAt(percentMove);
 		}
-		catch (global::System.Exception)
+		catch (global::System.Exception e)
 		{
+			Debug.LogException(e);
 		}
 	}
 

@@ -22,7 +22,7 @@ public class NutScript : Collectable, IBeginDragHandler, IEndDragHandler, IPoint
             return;
 
         // Follows the pointer on the nut's own z plane while a drag is active.
-        var position = PointerEventUtils.WorldPos(currentPointer, new Plane(Vector3.forward, transform.position.z), null);
+        var position = PointerEventUtils.WorldPos(currentPointer, new Plane(Vector3.forward, transform.position), null);
         transform.position = VectorUtils.SetZ(position, transform.position.z);
     }
 
@@ -83,6 +83,9 @@ public class NutScript : Collectable, IBeginDragHandler, IEndDragHandler, IPoint
 
     public void OnBeginDrag(PointerEventData eventData)
     {
+        if (!IsFullAutoMode)
+            return;
+
         Pin();
     }
 

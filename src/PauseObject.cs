@@ -31,6 +31,7 @@ public class PauseObject : MonoBehaviour
             return;
 
         this.player = player;
+        player.controller.Use -= OnDeactivate;
         player.controller.Use += OnDeactivate;
         state = State.Activated;
     }
@@ -61,5 +62,11 @@ public class PauseObject : MonoBehaviour
     private void OnDeactivate()
     {
         state = State.Deactivated;
+    }
+
+    private void OnDestroy()
+    {
+        if (player != null)
+            player.controller.Use -= OnDeactivate;
     }
 }

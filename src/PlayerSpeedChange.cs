@@ -10,7 +10,7 @@ public class PlayerSpeedChange : MonoBehaviour
 
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
-        var player = collision.collider.attachedRigidbody.GetComponent<PlayerScript>();
+        var player = collision.collider.attachedRigidbody == null ? null : collision.collider.attachedRigidbody.GetComponent<PlayerScript>();
         if (player)
         {
             player.UpdateMaxSpeed(Multiplier);
@@ -19,7 +19,7 @@ public class PlayerSpeedChange : MonoBehaviour
 
     private void OnCollisionExit2D(Collision2D collision)
     {
-        var player = collision.collider.attachedRigidbody.GetComponent<PlayerScript>();
+        var player = collision.collider.attachedRigidbody == null ? null : collision.collider.attachedRigidbody.GetComponent<PlayerScript>();
         if (player)
         {
             player.UpdateMaxSpeed(1f);

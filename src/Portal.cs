@@ -21,7 +21,7 @@ public class Portal : MonoBehaviour
 
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
-        var player = collision.collider.attachedRigidbody.GetComponent<PlayerScript>();
+        var player = collision.collider.attachedRigidbody == null ? null : collision.collider.attachedRigidbody.GetComponent<PlayerScript>();
         
         if (player)
             OnPlayerIn(player);
@@ -50,6 +50,9 @@ public class Portal : MonoBehaviour
             skipEnterOnce = false;
             return;
         }
+        // A lone portal with no pair has nowhere to send the player.
+        if (targetPortal == null)
+            return;
         targetPortal.MoveIn(player);
     }
 }

@@ -41,7 +41,7 @@ public class RingScript : MonoBehaviour
 
         // A fully automatic controller jumps off the ring on its own 0.1 s later.
         if (player.controller is PlayerControllerFullAuto)
-            YieldUtils.DelayedCall(jump, 0.1f);
+            YieldUtils.DelayedCall(jump, 0.1f, () => dict.ContainsKey(player));
 
         // Stored cleanup removes both handlers and this entry; OnJump, DetachPlayer and OnDestroy
         // all call it.
@@ -81,8 +81,8 @@ public class RingScript : MonoBehaviour
 
     private void OnDestroy()
     {
-        foreach (var pair in dict)
-            pair.Value();
+        foreach (var cleanup in new List<System.Action>(dict.Values))
+            cleanup();
         dict.Clear();
     }
 

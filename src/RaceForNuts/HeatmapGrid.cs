@@ -85,8 +85,7 @@ namespace RaceForNuts
             for (int i = 0; i < data.points.Count; i++)
             {
                 var point = data.points[i];
-                // Truncating cast, so it rounds toward zero: 0.9 and -0.9 both land in cell 0,
-                // making the cell at 0 twice as wide as the others.
+                // Rounds down, so -0.9 lands in cell -1 and 0.9 in cell 0, every cell one unit wide.
                 var ivec = ToIntVec(point.position);
                 // place event to grid
                 Add(ivec.x, ivec.y, point.type, 1);
@@ -102,14 +101,13 @@ namespace RaceForNuts
 
         static IntVec2 ToIntVec(Vector2 v)
         {
-            return new IntVec2((int)v.x,(int)v.y);
+            return new IntVec2((int)Math.Floor(v.x), (int)Math.Floor(v.y));
         }
 
         public  void Add(int x , int y , HeatmapData.HeatmapEventType type, int count = 1)
         {
             var cell = GetCell(x, y);
-            // Always adds exactly 1; count is ignored.
-            cell.events[(int)type] ++;
+            cell.events[(int)type] += count;
         }
 
         // Bresenham's line algorithm

@@ -84,9 +84,12 @@ namespace Game.Tests
             cannon.Shot();
             Assert.True(flash.isPlaying);
             Assert.True(animator.GetBool("idle"));
+            Frames(2);
+            Assert.True(animator.GetBool("idle")); // the next shot waits its own wait
             var bullet = Object.FindObjectOfType<CannonProjectile>();
             Assert.Equal(new Vector2(10, 0), bullet.GetComponent<Rigidbody2D>().velocity);
             Seconds(0.5f);
+            Assert.False(animator.GetBool("idle"));
             Assert.False(bullet);
             var smoke = Object.FindObjectOfType<Smoke>();
             Assert.InRange(smoke.transform.position.x, 3.5f, 4.5f);
@@ -165,6 +168,13 @@ namespace Game.Tests
             Seconds(0.6f);
             Assert.Equal(new[] { Vector3.zero }, starts);
             Assert.Equal(-1f, sprite.localScale.x);
+            // Enabled again partway, starting in Pause: it goes on to the end
+            Seconds(0.1f);
+            Assert.InRange(mover.localPosition.x, 0.1f, 1.9f);
+            enemy.StartPhase = MovePhase.Pause;
+            enemy.enabled = false;
+            enemy.enabled = true;
+            Assert.True(Until(() => ends.Count == 2, 1f));
         }
 
         [Fact]

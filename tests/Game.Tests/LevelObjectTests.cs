@@ -309,6 +309,7 @@ namespace Game.Tests
                 var b = Box("Portal B", new Vector2(30, 1), new Vector2(1, 2), true).AddComponent<Portal>();
                 a.targetPortal = b;
                 b.targetPortal = a;
+                Box("Falling Portal", new Vector2(-20, 1), new Vector2(1, 1)).AddComponent<Rigidbody2D>().gameObject.AddComponent<Portal>(); // lands on the floor
             });
             Player(new Vector2(0, 0.5f));
             Assert.True(Until(() => player.controller.disabled, 1f));
@@ -320,6 +321,7 @@ namespace Game.Tests
             Assert.True(player.transform.position.x < 31f);
             Seconds(0.5f);
             Assert.True(player.transform.position.x > 33f); // went on, not back through B
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
@@ -354,6 +356,11 @@ namespace Game.Tests
             sensors["Toggle"].Toggle();
             sensors["Toggle"].ForceUp();
             Assert.Equal(new[] { true, false }, outputs["Toggle"]);
+            sensors["ManualOff"].ForceDown(); // released after its timeout, as after a press
+            Seconds(0.4f);
+            Assert.Equal(new[] { true, false, true }, outputs["ManualOff"]);
+            Seconds(0.2f);
+            Assert.Equal(new[] { true, false, true, false }, outputs["ManualOff"]);
         }
 
         [Fact]

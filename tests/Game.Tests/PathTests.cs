@@ -36,6 +36,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SmoothNormalTurnsWithThePath()
+        {
+            var path = ThreeNodePath();
+            Vector2 position, normal, turned;
+            float rotation;
+            path.GetSmoothStateAt(1.5f / 7f, out position, out rotation, out normal);
+            path.transform.eulerAngles = new Vector3(0, 0, 90);
+            path.GetSmoothStateAt(1.5f / 7f, out position, out rotation, out turned);
+            Approx.Equal(new Vector2(-normal.y, normal.x), turned);
+        }
+
+        [Fact]
         public void CircularPathClosesBackToItsFirstNode()
         {
             var path = ThreeNodePath(RaceForNuts.Objects.LoopType.Circular);

@@ -122,6 +122,9 @@ namespace Game.Tests
             player.CoinTaken += (p, c) => coins++;
             PointerInput.Click(coin.gameObject, cam.WorldToScreenPoint(coin.transform.position));
             Assert.False(coin.taken);
+            var body = nut.GetComponent<Rigidbody2D>();
+            PointerInput.Drag(nut.gameObject, cam.WorldToScreenPoint(nut.transform.position), cam.WorldToScreenPoint(new Vector3(1, 3, 0)));
+            Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType); // not dragged outside full auto
 
             player.Control = ControlsMode.FullAuto;
             player.InitController();
@@ -129,7 +132,6 @@ namespace Game.Tests
             Assert.True(coin.taken);
             Assert.Equal(1, coins);
 
-            var body = nut.GetComponent<Rigidbody2D>();
             PointerInput.Press(nut.gameObject, cam.WorldToScreenPoint(nut.transform.position));
             PointerInput.Move(cam.WorldToScreenPoint(new Vector3(1, 3, 0)));
             Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);

@@ -73,6 +73,8 @@ namespace RaceForNuts.Objects
             if (state == value)
                 return;
             state = value;
+            // Every change restarts the ManualOff countdown, so Toggle and ForceDown release too.
+            upTimer = upTimeout;
             (state ? OnDown : OnUp).Invoke();
             OnStateChanged.Invoke();
             StateOutput.Invoke(state);

@@ -103,9 +103,9 @@ namespace RaceForNuts.Objects
             }
 
             // Reached only when progress exceeds the summed shares (above 1 or rounding); falls
-            // back to the last two points with progress pinned to 1.
-            a = (PathNode)points[points.Count - 2];
-            b = (PathNode)points[points.Count - 1];
+            // back to the last segment (the closing one when Circular) with progress pinned to 1.
+            a = (PathNode)points[GetLineCount() - 1];
+            b = (PathNode)points[GetNext(GetLineCount() - 1)];
             progress = 1f;
         }
 
@@ -236,8 +236,8 @@ namespace RaceForNuts.Objects
                     points[i1].rotation,
                     points[i2].rotation,
                     points[i3].rotation, progress) + transform.eulerAngles.z;
-            // Catmull-Rom normal sampled with a small step of 0.001.
-            normal = SplineMath.Catmulrom.Normal(
+            // Catmull-Rom normal sampled with a small step of 0.001, turned into world space.
+            normal = transform.rotation * (Vector3)SplineMath.Catmulrom.Normal(
                     points[i0].position,
                     points[i1].position,
                     points[i2].position,

@@ -52,6 +52,7 @@ namespace RaceForNuts.Objects
             if (Time.timeScale < 0.3f || !body.IsTouchingLayers())
             {
                 currentProgress = progress;
+                progressVel = 0f;
                 path.SetStateToBody(currentProgress, body, false);
             }
 

@@ -179,10 +179,12 @@ namespace Assets.RaceForNuts.Objects.Enemy
                         // The event fires after the phase has already switched to Backward.
                         OnFinalDestination.Invoke();
                     }
-                    else if (MoveObject.transform.localPosition == _startPosition)
+                    // Away from both ends (enabled partway in Pause) it heads forward too.
+                    else
                     {
                         _phase = MovePhase.Forward;
-                        OnStartDestination.Invoke();
+                        if (MoveObject.transform.localPosition == _startPosition)
+                            OnStartDestination.Invoke();
                         var newScale = MoveObject.transform.GetChild(0).localScale;
                         newScale.x = Mathf.Abs(newScale.x) * -1;
                         MoveObject.transform.GetChild(0).localScale = newScale;

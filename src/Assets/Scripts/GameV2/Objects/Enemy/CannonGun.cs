@@ -85,6 +85,7 @@ namespace Assets.Scripts.GameV2.Objects.Enemy
                     _timer += Time.fixedDeltaTime;
                     if (_timer >= _awaitTimer)
                     {
+                        _timer = 0;
                         SetState(EnemyState.Action);
                     }
                     break;
