@@ -77,6 +77,9 @@ public static class AssetBundleManager
 					YieldUtils.DelayedCall(() => progress.Remove(prevWWW), 3);
 					continue;
 				}
+				// The coroutine that started the request may resume after this one.
+				if (!manifest)
+					manifest = www.assetBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
 			}
 			else
 			{
@@ -161,7 +164,8 @@ public static class AssetBundleManager
 	private static IEnumerator LoadResource<T>(string bundle, string name, AssetRequest<T> request) where T : UnityEngine.Object
 	{
 		yield return YieldUtils.Run(LoadBundle(bundle));
-		request.asset = bundles[bundle].LoadAsset<T>(name);
+		if (bundles.ContainsKey(bundle))
+			request.asset = bundles[bundle].LoadAsset<T>(name);
 	}
 
 	public static IEnumerator LoadScene(string name, LoadingProgress progress = null)
@@ -223,6 +227,9 @@ public static class AssetBundleManager
 					YieldUtils.DelayedCall(() => progress.Remove(prevWWW), 3);
 					continue;
 				}
+				// The coroutine that started the download may resume after this one.
+				if(!bundles.ContainsKey(name))
+					bundles.Add(name, www.assetBundle);
 			}
 			else
 			{
@@ -290,7 +297,7 @@ public static class AssetBundleManager
 			get
 			{
 				// With nothing tracked, progress is 0, not 1.
-				if (downloads.Count == 0 && operations.Count == 0) return 0;
+				if (downloads.Count == 0 && operations.Count == 0 && childProgresses.Count == 0) return 0;
 				float p = 0;
 				foreach (var loadingProgress in downloads)
 				{

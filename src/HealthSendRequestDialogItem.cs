@@ -49,6 +49,7 @@ public class HealthSendRequestDialogItem : MonoBehaviour, IPointerClickHandler
         // Placeholder shows until the name request returns.
         text.text = "...";
         FB.API(id, HttpMethod.GET, r => {
+            if (!string.IsNullOrEmpty(r.Error)) return;
             text.text = r.ResultDictionary["name"].ToString();
         });
 
@@ -56,6 +57,7 @@ public class HealthSendRequestDialogItem : MonoBehaviour, IPointerClickHandler
         // loading.
         photo.sprite = null;
         FB.API(id + "/picture?height=134&width=134", HttpMethod.GET, r => {
+            if (r.Texture == null) return;
             Rect rect = new Rect(0, 0, r.Texture.width, r.Texture.height);
             photo.sprite = Sprite.Create(r.Texture, rect, rect.center);
         });

@@ -134,27 +134,28 @@ public class LifeRequestsController
     {
         FB.AppRequest(message: LocalizationDB.Localize("@@LifeSendFBMessage"), to: ids, data: "SendLife", title: string.Empty, callback: delegate (IAppRequestResult result)
         {
-            // On cancel nothing is deleted and no send time is stamped.
-            if (result.Cancelled)
+            // On cancel or error nothing is deleted and no send time is stamped.
+            if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
                 return;
             foreach (var id in consumeReqeustsId)
                 FB.API(id, HttpMethod.DELETE, null);
+            NeedRequestsUpdate();
             foreach (var id in ids)
                 LifeSent(id);
+            PersistentStorage.Save();
         });
-        PersistentStorage.Save();
     }
 
     public void RequestLifesFrom(IEnumerable<string> ids)
     {
         FB.AppRequest(message: LocalizationDB.Localize("@@LifeRequestFBMessage"), to: ids, data: "AskLife", title: string.Empty, callback: delegate (IAppRequestResult result)
         {
-            if (result.Cancelled)
+            if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
                 return;
             foreach (var id in ids)
                 RequestSent(id);
+            PersistentStorage.Save();
         });
-        PersistentStorage.Save();
     }
 
     public void NeedRequestsUpdate()

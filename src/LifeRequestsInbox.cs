@@ -84,6 +84,7 @@ public class LifeRequestsInbox : MonoBehaviour
                             // The request is deleted only after the life is added, so a failed or
                             // refused accept leaves it in the inbox.
                             request.Delete();
+                            Main.LifeRequestController.NeedRequestsUpdate();
                             CloseIfEmpty();
                             DevToDev.Analytics.CustomEvent("AcceptLife");
                         };

@@ -18,7 +18,7 @@ public class LoadingWidget : MonoBehaviour
 			base.gameObject.SetActive(true);
 		}
 		
-		group = GetComponentInChildren<UnityEngine.CanvasGroup>();
+		group = GetComponentInChildren<UnityEngine.CanvasGroup>(true);
 		// Alpha restarts from zero on every call so each new load fades in again.
 		group.alpha = 0;
 		Update();

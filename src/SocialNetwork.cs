@@ -43,8 +43,9 @@ public class SocialNetwork : MonoBehaviour
     {
         try
         {
-            FB.LogInWithReadPermissions(Config.FacebookPermissions, result =>{ FB.API("me?fields=id,name,gender,locale,age_range", HttpMethod.GET, GetName); });
+            FB.LogInWithReadPermissions(Config.FacebookPermissions, result =>{ if (result.Cancelled || !string.IsNullOrEmpty(result.Error)) return; FB.API("me?fields=id,name,gender,locale,age_range", HttpMethod.GET, GetName); });
             var m = FindObjectOfType<MockLoginDialog>();
+            if (m == null) return;
             m.GetType().GetField("accessToken",
                 BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m, UserAccesToken);
             m.GetType().GetMethod("SendSuccessResult",

@@ -193,6 +193,10 @@ namespace Game.Tests
             });
             SceneManager.LoadScene("Debug");
             Frames(1);
+            // With no account the sign-in is cancelled and no login dialog opens: the panel stays as it was.
+            Click(panel.button.gameObject);
+            Assert.Empty(Engine.Exceptions);
+            Assert.Null(panel.data);
             FB.Host.UserId = "1001";
             FB.Host.UserName = "Ann Lee";
             FB.Host.Gender = "female";

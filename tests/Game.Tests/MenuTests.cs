@@ -71,6 +71,12 @@ namespace Game.Tests
             Assert.Equal("1 234 867", Text("Coins"));
             Click("Energy Close");
             Assert.Null(Find("Energy Dialog"));
+
+            // Spent from full, the timer counts down the refill again.
+            GlobalRequest.Request(new TrySpendHealthRequest());
+            Frames(1);
+            Assert.Equal("4", Text("Energy"));
+            Assert.Matches("^[0-9]+:[0-5][0-9]$", Text("Energy Timer"));
         }
 
         [Fact]

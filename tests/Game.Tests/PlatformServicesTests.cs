@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -32,6 +33,7 @@ namespace Game.Tests
             private readonly HttpListener listener = new HttpListener();
             public readonly string Url;
             public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
+            public readonly ConcurrentQueue<int> Ports = new ConcurrentQueue<int>(); // the client's side of each connection
             public volatile Func<string, byte[]> Answer;
 
             public Loopback(Func<string, byte[]> answer)
@@ -50,6 +52,7 @@ namespace Game.Tests
                         var context = await listener.GetContextAsync();
                         _ = Task.Run(() =>
                         {
+                            Ports.Enqueue(context.Request.RemoteEndPoint.Port);
                             Requests.Enqueue(context.Request.Url.PathAndQuery);
                             var body = Answer(context.Request.Url.PathAndQuery);
                             context.Response.StatusCode = body == null ? 404 : 200;
@@ -232,6 +235,63 @@ namespace Game.Tests
             }
         }
 
+        private static bool Stored(string pack)
+        {
+            return ((IDictionary<string, AssetBundle>)typeof(AssetBundleManager).GetField("bundles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).ContainsKey(pack);
+        }
+
+        private static IEnumerator Join(Action then)
+        {
+            yield return null;
+            yield return AssetBundleManager.LoadBundle("solo");
+            then();
+        }
+
+        [Fact]
+        public void ACallerJoiningAPacksDownloadFindsItStoredAndAResourceOfAPackNeverFetchedIsNoError()
+        {
+            var server = new Loopback(path =>
+            {
+                if (path.StartsWith("/Bundles/Android/154/solo?"))
+                    Thread.Sleep(200);
+                return Encoding.UTF8.GetBytes(path.Contains("/Common?") ? "{\"manifest\":{\"solo\":{\"hash\":\"5a\"}}}" : "{}");
+            });
+            AssetBundleManager.Path = server.Url + "/Bundles";
+            AssetBundleManager.manifest = null;
+            try
+            {
+                YieldUtils.Run(AssetBundleManager.LoadManifest(new AssetBundleManager.LoadingProgress()));
+                Assert.True(Until(() => AssetBundleManager.manifest));
+                // A coroutine already running asks for the pack a frame after another started its download.
+                var joined = false;
+                YieldUtils.Run(Join(() => joined = Stored("solo")));
+                YieldUtils.Run(AssetBundleManager.LoadBundle("solo"));
+                Assert.True(Until(() => Stored("solo")));
+                Frames(2);
+                Assert.True(joined);
+
+                AssetBundleManager.LoadResource<Object>("controller", "Anything");
+                Frames(2);
+                Assert.Empty(Engine.Exceptions);
+            }
+            finally
+            {
+                AssetBundleManager.manifest = null;
+                AssetBundleManager.UnloadBundle("solo");
+                server.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AnInactiveLoadingWidgetGivenNoLoadingStaysHidden()
+        {
+            var widget = new GameObject("Loading Widget").AddComponent<LoadingWidget>();
+            widget.gameObject.AddComponent<CanvasGroup>();
+            widget.gameObject.SetActive(false);
+            widget.SetLoading(null);
+            Assert.False(widget.gameObject.activeSelf);
+        }
+
         [Fact]
         public void WithTheSwitchTheLevelsMapComesAsABundleFromTheStartsLocalServerAndIsCached()
         {
@@ -252,6 +312,23 @@ namespace Game.Tests
                     AssetBundleManager.manifest = null;
                     AssetBundleManager.UnloadBundle("map1");
                 }
+            }
+        }
+
+        [Fact]
+        public void BigStatEventsOneAfterAnotherGoOverOneConnection()
+        {
+            using (var server = new Loopback(path => Encoding.UTF8.GetBytes("ok")))
+            {
+                typeof(BigStat).GetField("_url", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, server.Url);
+                for (var sent = 1; sent <= 3; sent++)
+                {
+                    BigStat.SendEvent("EVENT");
+                    Assert.True(SpinWait.SpinUntil(() => server.Requests.Count == sent, 5000));
+                    Thread.Sleep(300);
+                }
+                // Each answer is closed, which frees its connection for a later event: they do not each hold one.
+                Assert.True(server.Ports.Distinct().Count() < 3);
             }
         }
 

@@ -25,7 +25,14 @@ namespace Assets.Scripts.Base.Services.Bigstat
         }
 
         private static void Callback(IAsyncResult ar)
-        {   
+        {
+            try
+            {
+                ((HttpWebRequest)ar.AsyncState).EndGetResponse(ar).Close();
+            }
+            catch (Exception e)
+            {
+            }
         }
 
         private static string PrepareString(string path)

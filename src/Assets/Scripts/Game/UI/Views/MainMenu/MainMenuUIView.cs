@@ -177,6 +177,8 @@ namespace Assets.Scripts.Game.UI.Views.MainMenu
             DisposeActions += ViewModel.Energy.Bind((i) =>
             {
                 Energy.text = i.Data.Count.ToString();
+                if (i.Data.Count < 5)
+                    update = true;
             });
             DisposeActions += ViewModel.Money.Bind((i) =>
             {
@@ -205,8 +207,8 @@ namespace Assets.Scripts.Game.UI.Views.MainMenu
             {
                 Health.HealthData healthData = ViewModel.Energy.Value.Data;
                 Energy.text = healthData.Count.ToString();
-                // Only an exact count of 5 stops updates; once stopped, nothing in this class
-                // turns update back on.
+                // Only an exact count of 5 stops updates; the energy binding turns them back on
+                // once the count drops below 5.
                 if (healthData.Count == 5)
                 {
                     update = false;
