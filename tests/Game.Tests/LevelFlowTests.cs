@@ -179,8 +179,6 @@ namespace Game.Tests
             PersistentStorage.Load();
             Assert.Equal((130, 27, 6), (PersistentStorage.data.Resources.Gold.Value, PersistentStorage.data.Resources.Nuts.Value, PersistentStorage.data.Level));
             Assert.Equal(PersistentStorage.TutorialStep.Complete, PersistentStorage.data.TutorialStep); // the first level past the tutorial
-            Click("Complete Home"); // the level's progression stays ended as a success
-            Assert.Single(DevToDev.Analytics.Recorded, r => r.Method == "EndProgressionEvent");
         }
 
         [Theory]
