@@ -19,7 +19,7 @@ namespace Assets.Scripts.Base.Services.Bigstat
                 req.Method = "GET";
                 req.BeginGetResponse(Callback, req);
             }
-            catch (Exception)
+            catch (Exception e)
             {
             }
         }
@@ -30,7 +30,7 @@ namespace Assets.Scripts.Base.Services.Bigstat
             {
                 ((HttpWebRequest)ar.AsyncState).EndGetResponse(ar).Close();
             }
-            catch (Exception)
+            catch (Exception e)
             {
             }
         }
